@@ -3,8 +3,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using Utilities;
-using Dratavia.Common;
 using System.Diagnostics;
 using System.IO;
 using System.Net;

@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Telepresence.Tests
+{
+    /// <summary>Shared test helpers: temporary folders and waiting for a condition.</summary>
+    static class Util
+    {
+        public static string TempDir()
+        {
+            string d = Path.Combine(Path.GetTempPath(), "tp-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(d);
+            return d;
+        }
+
+        public static bool WaitFor(Func<bool> f, int ms = 20000)
+        {
+            int start = Environment.TickCount;
+            while (!f())
+            {
+                if (Environment.TickCount - start > ms)
+                    return false;
+                Thread.Sleep(50);
+            }
+            return true;
+        }
+
+        /// <summary>A stand-in codec on 127.0.0.1 and free high ports.</summary>
+        public static CodecStandIn.Codec Codec(string addr = "127.0.0.1", int basePort = 0, params string[] options)
+        {
+            if (basePort == 0)
+                basePort = 20000 + new Random().Next(3000) * 3;
+            CodecStandIn.Codec c = new CodecStandIn.Codec();
+            c.Address = addr;
+            c.ApiPort = basePort;
+            c.DebugPort = basePort + 1;
+            c.HttpPort = basePort + 2;
+            for (int i = 0; i + 1 < options.Length; i += 2)
+                c.Option(options[i], options[i + 1]);
+            c.Start();
+            return c;
+        }
+    }
+}
