@@ -72,6 +72,9 @@ namespace Dratavia.vertical
                     zoom = int.Parse(posArray[2]);
                     // The position read from the camera refills the cache for the next
                     // LastPosValidCount calls.
+                    lastPan = pan;
+                    lastTilt = tilt;
+                    lastZoom = zoom;
                     lastPosValid = LastPosValidCount;
                     rslt = true;
                 }
