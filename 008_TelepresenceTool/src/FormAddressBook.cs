@@ -38,7 +38,7 @@ namespace TelepresenceTool
         public event SaveEvent Save;
 
         //---------------------------------------------------
-        static string UserDataDirectory = UserSettings.getUserDataPath();
+        static string UserDataDirectory = Dratavia.vertical.log.getUserDataPath();
         /// <summary>
         /// The live settings file. An entry is a whole copy of it, stored as
         /// AbkDirectory/&lt;name&gt;.xml.

@@ -1,7 +1,5 @@
 using System;
-using Tp;
 using Telepresence;
-using Dratavia.VsxDevice;
 
 namespace TelepresenceTool
 {
@@ -22,7 +20,7 @@ namespace TelepresenceTool
             // getModel is virtual, so a subclass's model decides which alignment tab survives and
             // whether ATX setup scripts are used.
             TpModel model = getModel();
-            if (model == TpModel.Atx300 || model == TpModel.Atx300_1080)
+            if (isAtx())
             {
                 SetupFileFormat = "TelepresenceTool.ConfigScripts.ATX.ATX{0}{1}_Setup{2}.txt";
                 tabControl.TabPages.Remove(tpPresets);

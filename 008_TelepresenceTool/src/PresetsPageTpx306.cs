@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Dratavia.vertical;
-using Accessibility;
 using System.Threading;
 
 namespace TelepresenceTool

@@ -21,6 +21,8 @@ namespace TelepresenceTool {
 		Atx300_1080,
 		Atx400_1080,
 		Otx100_1080,
-		Otx300_1080
+		Otx300_1080,
+		Tpx100,
+		Tpx100_1080
 	}
 }

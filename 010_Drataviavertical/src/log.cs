@@ -11,15 +11,14 @@ namespace Dratavia.vertical
         private TextWriterTraceListener traceListener;
 
         /// <summary>
-        /// Returns the parent of the per-version user data folder by cutting at the last backslash,
-        /// e.g. "...\App\1.0" gives "...\App". Directory.Delete throws IOException if that folder
-        /// is not empty.
+        /// Returns the parent of the per-version user data folder, e.g. "...\App\1.0" gives
+        /// "...\App". Directory.Delete throws IOException if that folder is not empty.
         /// </summary>
         public static String getUserDataPath()
         {
             String dir = Application.UserAppDataPath;
             System.IO.Directory.Delete(dir);
-            String strdir = dir.Substring(0, dir.LastIndexOf('\\'));
+            String strdir = System.IO.Path.GetDirectoryName(dir);
             return strdir;
         }
 
@@ -54,7 +53,7 @@ namespace Dratavia.vertical
             // filename parameter is just the file base name, not the full path
             string strDir = getUserDataPath();
             // The base name is joined to the folder from getUserDataPath.
-            strDir = strDir + "\\" + filename;
+            strDir = System.IO.Path.Combine(strDir, filename);
 
             return InitLogfileFullname(strDir);
         }

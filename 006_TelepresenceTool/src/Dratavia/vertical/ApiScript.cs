@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Diagnostics;
-using Dratavia.Vsx;
 
 namespace Dratavia.vertical
 {

@@ -1,0 +1,126 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace TelepresenceTool
+{
+    /// <summary>
+    /// Frame of the ceiling-microphone calibration: status line, progress bar and, for the RPX
+    /// rooms, the choice of room variant. The seat layout of the room is added to its controls.
+    /// </summary>
+    public class CalibrationModel : UserControl
+    {
+        public class roomModelChangeEventArgs : EventArgs
+        {
+            private string _roomModel;
+            public roomModelChangeEventArgs(string roomModel) { _roomModel = roomModel; }
+            /// <summary>RPX204, RPX208, RPX210, RPX408 or RPX418.</summary>
+            public string RoomModel { get { return _roomModel; } }
+        }
+        public delegate void roomModelChangeEvent(object sender, roomModelChangeEventArgs ev);
+
+        public class startCalibrationEventArgs : EventArgs
+        {
+            private string _seatNumber;
+            public startCalibrationEventArgs(string seatNumber) { _seatNumber = seatNumber; }
+            /// <summary>The seat, numbered from 1.</summary>
+            public string SeatNumber { get { return _seatNumber; } }
+        }
+        public delegate void startCalibrationEvent(object sender, startCalibrationEventArgs ev);
+
+        public event roomModelChangeEvent OnRoomModelChangedEvent;
+
+        public Label lbCalibStatus = new Label { Location = new Point(10, 8), Size = new Size(400, 20), Name = "lbCalibStatus" };
+        public ProgressBar calibrationProgressBar = new ProgressBar { Location = new Point(420, 8), Size = new Size(180, 16), Style = ProgressBarStyle.Marquee, MarqueeAnimationSpeed = 0, Name = "calibrationProgressBar" };
+        private ComboBox cbRoom = new ComboBox { Location = new Point(420, 32), Size = new Size(180, 21), DropDownStyle = ComboBoxStyle.DropDownList, Name = "cbRoom", Visible = false };
+        private bool loading;
+
+        public CalibrationModel()
+        {
+            Size = new Size(620, 330);
+            Controls.AddRange(new Control[] { lbCalibStatus, calibrationProgressBar, cbRoom });
+            cbRoom.SelectedIndexChanged += delegate
+            {
+                if (!loading && OnRoomModelChangedEvent != null)
+                    OnRoomModelChangedEvent(this, new roomModelChangeEventArgs((string)cbRoom.SelectedItem));
+            };
+        }
+
+        /// <summary>
+        /// Offers the room variants of the RPX models; the first is the one shown at start.
+        /// </summary>
+        public void Initialize(AudioPage.Itp_Model model)
+        {
+            loading = true;
+            cbRoom.Items.Clear();
+            if (model == AudioPage.Itp_Model.RPX200)
+                cbRoom.Items.AddRange(new object[] { "RPX204", "RPX208", "RPX210" });
+            else if (model == AudioPage.Itp_Model.RPX400)
+                cbRoom.Items.AddRange(new object[] { "RPX408", "RPX418" });
+            cbRoom.Visible = cbRoom.Items.Count > 0;
+            if (cbRoom.Visible)
+                cbRoom.SelectedIndex = 0;
+            loading = false;
+        }
+
+        /// <summary>
+        /// Picks a room variant, as the user does.
+        /// </summary>
+        public void SelectRoom(string roomModel)
+        {
+            cbRoom.SelectedItem = roomModel;
+        }
+    }
+
+    /// <summary>
+    /// A room's seat layout: the room picture with one button a seat. A click starts the
+    /// calibration of that seat.
+    /// </summary>
+    public class CalibrationLayout : UserControl
+    {
+        public event CalibrationModel.startCalibrationEvent OnStartCalibrateEvent;
+        /// <summary>The seat buttons; seat n is seatList[n-1].</summary>
+        public System.Collections.Generic.List<Button> seatList = new System.Collections.Generic.List<Button>();
+        protected Panel panel1 = new Panel { Location = new Point(0, 0), Size = new Size(600, 270), BackgroundImageLayout = ImageLayout.Stretch };
+        private int seats;
+
+        protected CalibrationLayout(int seats)
+        {
+            this.seats = seats;
+            Location = new Point(10, 56);
+            Size = new Size(600, 270);
+            Controls.Add(panel1);
+        }
+
+        /// <summary>
+        /// Lays out the seats; a room picture already set by a subclass is kept.
+        /// </summary>
+        public virtual void Initialize()
+        {
+            if (panel1.BackgroundImage == null)
+                panel1.BackgroundImage = Properties.Resources.Room;
+            int perRow = Math.Min(seats, 6);
+            for (int i = seatList.Count; i < seats; i++)
+            {
+                string seat = (i + 1).ToString();
+                Button b = new Button { Text = seat, Name = "btnSeat" + seat, FlatStyle = FlatStyle.Flat, Size = new Size(60, 40) };
+                b.Location = new Point(20 + (i % perRow) * 95, 40 + (i / perRow) * 70);
+                b.FlatAppearance.BorderSize = 0;
+                b.Click += delegate
+                {
+                    if (OnStartCalibrateEvent != null)
+                        OnStartCalibrateEvent(this, new CalibrationModel.startCalibrationEventArgs(seat));
+                };
+                seatList.Add(b);
+                panel1.Controls.Add(b);
+            }
+        }
+    }
+
+    public class CalibrationRpx204 : CalibrationLayout { public CalibrationRpx204() : base(4) { } }
+    public class CalibrationRpx208 : CalibrationLayout { public CalibrationRpx208() : base(8) { } }
+    public class CalibrationRpx210 : CalibrationLayout { public CalibrationRpx210() : base(10) { } }
+    public class CalibrationRpx408 : CalibrationLayout { public CalibrationRpx408() : base(8) { } }
+    public class CalibrationRpx418 : CalibrationLayout { public CalibrationRpx418() : base(18) { } }
+    public class CalibrationOtx300 : CalibrationLayout { public CalibrationOtx300() : base(6) { } }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Dratavia.vertical;
+
+namespace TelepresenceTool
+{
+    /// <summary>
+    /// The room's displays: the screen each codec shows, how many cameras are used, the video
+    /// output size and DVI resolution, and content.
+    /// </summary>
+    public class DisplaysPage : TpPage
+    {
+        protected TpController tpctrl;
+        protected NumericUpDown udCodec = new NumericUpDown { Location = new Point(80, 15), Size = new Size(40, 20), Minimum = 1, Maximum = 4, Name = "udCodec" };
+        protected ComboBox cbScreen = new ComboBox { Location = new Point(80, 45), Size = new Size(120, 21), DropDownStyle = ComboBoxStyle.DropDownList, Name = "cbScreen" };
+        protected ComboBox cbCameras = new ComboBox { Location = new Point(80, 75), Size = new Size(120, 21), DropDownStyle = ComboBoxStyle.DropDownList, Name = "cbCameras" };
+        protected ComboBox cbVideoOut = new ComboBox { Location = new Point(80, 105), Size = new Size(120, 21), DropDownStyle = ComboBoxStyle.DropDownList, Name = "cbVideoOut" };
+        protected Label lbDvi = new Label { Location = new Point(80, 135), Size = new Size(200, 20), Name = "lbDvi" };
+        protected Button btnStopContent = new Button { Text = "Stop content", Location = new Point(80, 165), Size = new Size(120, 26), Name = "btnStopContent" };
+        private bool loading;
+
+        public DisplaysPage()
+        {
+            string[] labels = { "Codec", "Screen", "Cameras", "Video out", "DVI" };
+            for (int i = 0; i < labels.Length; i++)
+                Controls.Add(new Label { Text = labels[i], Location = new Point(15, 18 + 30 * i), AutoSize = true });
+            foreach (VsxApi.vsxScreen s in new[] { VsxApi.vsxScreen.vsMain, VsxApi.vsxScreen.vsTpMain, VsxApi.vsxScreen.vsBlank, VsxApi.vsxScreen.vsBlack,
+                VsxApi.vsxScreen.vs6Button, VsxApi.vsxScreen.vs9Button, VsxApi.vsxScreen.vs12Button, VsxApi.vsxScreen.vsConnect, VsxApi.vsxScreen.vsRecents })
+                cbScreen.Items.Add(s);
+            cbCameras.Items.AddRange(new object[] { 1, 2, 3 });
+            cbVideoOut.Items.AddRange(new object[] { "4:3", "16:9" });
+            cbScreen.SelectedIndexChanged += delegate { if (!loading && tpctrl != null) tpctrl.SetDisplayScreen(Codec, (VsxApi.vsxScreen)cbScreen.SelectedItem); };
+            cbCameras.SelectedIndexChanged += delegate { if (!loading && tpctrl != null) tpctrl.SetCamView((int)cbCameras.SelectedItem); };
+            cbVideoOut.SelectedIndexChanged += delegate { if (!loading && tpctrl != null) tpctrl.SetVideoOutSize(Codec, (string)cbVideoOut.SelectedItem); };
+            udCodec.ValueChanged += delegate { ReadCodec(); };
+            btnStopContent.Click += delegate { if (tpctrl != null && tpctrl.isSendingContent()) tpctrl.stopContent(); };
+            Controls.AddRange(new Control[] { udCodec, cbScreen, cbCameras, cbVideoOut, lbDvi, btnStopContent });
+        }
+
+        protected int Codec { get { return (int)udCodec.Value - 1; } }
+
+        public override void Initialize(TpController tp, TpModel model)
+        {
+            tpctrl = tp;
+            udCodec.Maximum = Math.Max(1, tp.NumCodecs);
+            ReadCodec();
+        }
+
+        /// <summary>
+        /// Shows the selected codec's video output size and DVI resolution.
+        /// </summary>
+        private void ReadCodec()
+        {
+            if (tpctrl == null)
+                return;
+            loading = true;
+            cbVideoOut.SelectedItem = tpctrl.GetVideoOutSize(Codec);
+            lbDvi.Text = tpctrl.GetDviResolution(Codec);
+            btnStopContent.Enabled = tpctrl.IsContentSplashSupported() || tpctrl.isSendingContent();
+            loading = false;
+        }
+    }
+}

@@ -1,0 +1,355 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace TelepresenceTool
+{
+    /// <summary>
+    /// Main window of a room: one row per codec (address, password, status), the buttons that
+    /// connect, disconnect and configure all codecs, and the subclass's tab pages, which are
+    /// shown once the codecs are connected. Owns the room's TpController.
+    /// </summary>
+    public class FormMain : FormMainBase
+    {
+        /// <summary>One codec of the room and its controls.</summary>
+        public class CodecRow
+        {
+            public Button btnCamera;
+            public TextBox tbAddress = new TextBox();
+            public TextBox tbPassword = new TextBox { PasswordChar = '*' };
+            public Label lbStatus = new Label();
+            public Label lbName = new Label();
+        }
+
+        private TpModel model = TpModel.Unknown;
+        public TpModel Model { get { return model; } set { model = value; } }
+        public Monitor People;
+        public Monitor Content;
+
+        protected TabControl tabControl;
+        protected string SetupFileFormat = "TelepresenceTool.ConfigScripts.TPX.TPX{0}{1}_Setup{2}.txt";
+        protected CodecRow[] codecs = new CodecRow[4];
+        protected string ConnectAllBtnText = "Connect All";
+        protected string DisconnectAllBtnText = "Disconnect All";
+        protected string ConfigureAllBtnText = "Configure All";
+
+        protected TpController tpctrl = new TpController();
+        private Button btnConnect = new Button { Name = "btnConnect" };
+        private Button btnDisconnect = new Button { Name = "btnDisconnect" };
+        private Button btnConfigure = new Button { Name = "btnConfigure" };
+        private List<TabPage> allPages = new List<TabPage>();
+        private ToolTip toolTip = new ToolTip();
+        private ManualResetEvent abortConfig = new ManualResetEvent(false);
+
+        public FormMain()
+        {
+            for (int i = 0; i < codecs.Length; i++)
+            {
+                CodecRow r = codecs[i] = new CodecRow();
+                int y = 122 + 24 * i;
+                r.lbName.Text = "Codec " + (i + 1);
+                r.lbName.SetBounds(12, y + 3, 60, 18);
+                r.tbAddress.SetBounds(75, y, 130, 20);
+                r.tbAddress.Name = "tbAddress" + i;
+                r.tbPassword.SetBounds(210, y, 90, 20);
+                r.tbPassword.Name = "tbPassword" + i;
+                r.lbStatus.SetBounds(305, y + 3, 250, 18);
+                r.lbStatus.Name = "lbStatus" + i;
+                Controls.AddRange(new Control[] { r.lbName, r.tbAddress, r.tbPassword, r.lbStatus });
+            }
+            btnConnect.SetBounds(560, 120, 110, 26);
+            btnDisconnect.SetBounds(560, 150, 110, 26);
+            btnConfigure.SetBounds(560, 180, 110, 26);
+            btnConnect.Click += delegate { ConnectAll(); };
+            btnDisconnect.Click += delegate { DisconnectAll(); };
+            btnConfigure.Click += delegate { ConfigureAll(); };
+            Controls.AddRange(new Control[] { btnConnect, btnDisconnect, btnConfigure });
+
+            tpctrl.OnConnectionEvent += new TpController.ConnectionEvent(tpctrl_OnConnectionEvent);
+            tpctrl.OnSystemNameEvent += delegate(object s, TpController.SystemNameEventArgs ev) { ShowStatus(ev.num, null, ev.SystemName); };
+            tpctrl.OnVersionEvent += delegate(object s, TpController.VersionEventArgs ev) { ShowStatus(ev.num, null, ev.Version); };
+            tpctrl.OnConfigStatusEvent += delegate(object s, TpController.ConfigStatusEventArgs ev)
+            {
+                if (ev.Percent >= 0) ShowStatus(ev.num, "Configuring " + ev.Percent + "%", null);
+            };
+            tpctrl.OnRebootEvent += delegate(object s, TpController.RebootEventArgs ev) { ShowStatus(ev.num, "Rebooting", null); };
+            FormClosing += delegate { abortConfig.Set(); };
+        }
+
+        /// <summary>
+        /// Called last by each subclass constructor, once tabControl, the camera buttons and the
+        /// button texts are set.
+        /// </summary>
+        protected void PostInitComponent()
+        {
+            btnConnect.Text = ConnectAllBtnText;
+            btnDisconnect.Text = DisconnectAllBtnText;
+            btnConfigure.Text = ConfigureAllBtnText;
+            for (int i = 0; i < codecs.Length; i++)
+            {
+                int codec = i;
+                if (codecs[i].btnCamera != null)
+                    codecs[i].btnCamera.Click += delegate { SelectCodecCamera(codec); };
+            }
+            foreach (TabPage p in tabControl.TabPages)
+                allPages.Add(p);
+            Load += new EventHandler(FormMain_Load);
+        }
+
+        private void FormMain_Load(object sender, EventArgs e)
+        {
+            int n = getNumCodecs();
+            for (int i = 0; i < codecs.Length; i++)
+            {
+                bool used = i < n;
+                codecs[i].lbName.Visible = codecs[i].tbAddress.Visible = codecs[i].tbPassword.Visible = codecs[i].lbStatus.Visible = used;
+                if (codecs[i].btnCamera != null)
+                    codecs[i].btnCamera.Enabled = false;
+            }
+            TpToolSettings s = TpToolSettings.Restore();
+            if (s != null && s.model == getModel())
+                ShowSettings(s);
+            SaveSettings();
+        }
+
+        /// <summary>
+        /// Fills the codec rows from a saved setup.
+        /// </summary>
+        protected void ShowSettings(TpToolSettings s)
+        {
+            for (int i = 0; i < codecs.Length; i++)
+            {
+                codecs[i].tbAddress.Text = i < s.addresses.Length ? s.addresses[i] : "";
+                codecs[i].tbPassword.Text = s.passwords != null && i < s.passwords.Length ? s.passwords[i] : "";
+            }
+        }
+
+        /// <summary>
+        /// The live setup: this window's model and displays and the codec rows.
+        /// </summary>
+        protected TpToolSettings CurrentSettings()
+        {
+            int n = getNumCodecs();
+            TpToolSettings s = new TpToolSettings();
+            s.model = getModel();
+            s.people = People;
+            s.content = Content;
+            s.addresses = new string[n];
+            s.passwords = new string[n];
+            s.httpPorts = new int[n];
+            for (int i = 0; i < n; i++)
+            {
+                s.addresses[i] = codecs[i].tbAddress.Text.Trim();
+                s.passwords[i] = codecs[i].tbPassword.Text;
+                s.httpPorts[i] = 80;
+            }
+            return s;
+        }
+
+        /// <summary>
+        /// Saves the setup so that the next start opens this window directly.
+        /// </summary>
+        protected void SaveSettings()
+        {
+            try
+            {
+                CurrentSettings().save();
+            }
+            catch (Exception ex)
+            {
+                Dratavia.vertical.log.Log("Unable to save the setup: " + ex.Message);
+            }
+        }
+
+        protected void ConnectAll()
+        {
+            int n = getNumCodecs();
+            tpctrl.NumCodecs = n;
+            for (int i = 0; i < n; i++)
+            {
+                tpctrl.SetAddr(codecs[i].tbAddress.Text.Trim(), i);
+                tpctrl.SetPassword(codecs[i].tbPassword.Text, i);
+                tpctrl.SetHttpPort(80, i);
+                ShowStatus(i, codecs[i].tbAddress.Text.Trim().Length > 0 ? "Connecting..." : "", null);
+            }
+            SaveSettings();
+            tpctrl.Connect();
+        }
+
+        protected void DisconnectAll()
+        {
+            abortConfig.Set();
+            showTabPages(false);
+            showShortForm();
+            new Thread(() => tpctrl.Disconnect()) { IsBackground = true }.Start();
+        }
+
+        protected void ConfigureAll()
+        {
+            abortConfig.Reset();
+            int n = getNumCodecs();
+            for (int i = 0; i < n; i++)
+            {
+                if (!tpctrl.GetIsConnected(i))
+                    continue;
+                int codec = i;
+                string script = string.Format(SetupFileFormat, n, "00", codec + 1);
+                ShowStatus(codec, "Configuring...", null);
+                new Thread(() =>
+                {
+                    string result = tpctrl.Config(codec, script, abortConfig);
+                    ShowStatus(codec, "Configured: " + result, null);
+                }) { IsBackground = true }.Start();
+            }
+        }
+
+        private void tpctrl_OnConnectionEvent(object sender, TpController.ConnectionEventArgs ev)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new TpController.ConnectionEvent(tpctrl_OnConnectionEvent), sender, ev);
+                return;
+            }
+            if (ev.num < 0)
+                return;
+            ShowStatus(ev.num, ev.msg, null);
+            if (codecs[ev.num].btnCamera != null)
+                codecs[ev.num].btnCamera.Enabled = ev.msg == "Connected";
+            if (ev.msg == "Connected")
+            {
+                tpctrl.GetSystemName(ev.num);
+                tpctrl.GetVersion(ev.num);
+                showTabPages(true);
+            }
+        }
+
+        /// <summary>
+        /// Shows a codec's link state, and after it the system name and version as they come.
+        /// </summary>
+        protected void ShowStatus(int num, string state, string info)
+        {
+            if (num < 0 || num >= codecs.Length)
+                return;
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action(() => ShowStatus(num, state, info)));
+                return;
+            }
+            Label l = codecs[num].lbStatus;
+            if (state != null)
+                l.Text = state;
+            else if (info != null && !l.Text.Contains(info))
+                l.Text += " - " + info;
+        }
+
+        /// <summary>
+        /// Camera button of a codec: the visible camera matching page works on that codec.
+        /// </summary>
+        private void SelectCodecCamera(int codec)
+        {
+            if (tabControl.SelectedTab == null)
+                return;
+            foreach (Control c in tabControl.SelectedTab.Controls)
+            {
+                CamerasPage page = c as CamerasPage;
+                if (page != null && page.AllowCodecChange(codec))
+                    page.SetCodec(codec, codecs[codec].tbAddress.Text.Trim());
+            }
+        }
+
+        /// <summary>
+        /// Shows only the top of the window: the codec rows, until the codecs are connected.
+        /// </summary>
+        protected void showShortForm()
+        {
+            tabControl.Visible = false;
+            ClientSize = new Size(ClientSize.Width, tabControl.Top);
+        }
+
+        /// <summary>
+        /// Shows the tab pages and hands each page the controller, or hides them.
+        /// </summary>
+        protected virtual void showTabPages(bool bShow)
+        {
+            tabControl.Visible = bShow;
+            if (!bShow)
+                return;
+            ClientSize = new Size(ClientSize.Width, tabControl.Bottom + 12);
+            foreach (TabPage p in allPages)
+                foreach (Control c in p.Controls)
+                    if (c is TpPage)
+                        ((TpPage)c).Initialize(tpctrl, getModel());
+        }
+
+        /// <summary>
+        /// Shows or hides one page, keeping the pages in their first order.
+        /// </summary>
+        protected void showTabPage(TabPage page, bool bShow)
+        {
+            if (!bShow)
+            {
+                tabControl.TabPages.Remove(page);
+                return;
+            }
+            if (tabControl.TabPages.Contains(page))
+                return;
+            int index = 0;
+            foreach (TabPage p in allPages)
+            {
+                if (p == page)
+                    break;
+                if (tabControl.TabPages.Contains(p))
+                    index++;
+            }
+            tabControl.TabPages.Insert(index, page);
+        }
+
+        /// <summary>
+        /// Whether the first codec has a camera used for content (the whiteboard camera).
+        /// </summary>
+        protected bool isRpxWhiteboardCameraConfigured()
+        {
+            for (int cam = 2; cam <= 4; cam++)
+                if (tpctrl.GetCameraContent(0, cam).ToLower() == "content")
+                    return true;
+            return false;
+        }
+
+        /// <summary>
+        /// Shows the camera matching page of the detected camera type and hides the others; the
+        /// two arrays are paired by index.
+        /// </summary>
+        protected void SelectCamerasPage(TpController.CameraType[] types, TabPage[] pages)
+        {
+            TpController.CameraType t = tpctrl.DetectCameraType();
+            if (t == TpController.CameraType.Jvc1080i || t == TpController.CameraType.Jvc1080p)
+                t = TpController.CameraType.Jvc;
+            int found = Array.IndexOf(types, t);
+            if (found < 0)
+                found = 0;
+            for (int i = 0; i < pages.Length; i++)
+                showTabPage(pages[i], i == found);
+        }
+
+        protected void setModelTooltip(Control c)
+        {
+            toolTip.SetToolTip(c, getModel() + ", people display " + People + ", content display " + Content);
+        }
+
+        protected virtual TpModel getModel()
+        {
+            return Model;
+        }
+
+        protected virtual int getNumCodecs()
+        {
+            return 3;
+        }
+
+        protected virtual bool isRpx() { return false; }
+        protected virtual bool isAtx() { return false; }
+        protected virtual bool isOtx() { return false; }
+    }
+}

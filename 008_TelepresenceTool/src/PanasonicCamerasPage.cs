@@ -1,0 +1,91 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Dratavia.vertical;
+
+namespace TelepresenceTool
+{
+    /// <summary>
+    /// Camera matching for the Panasonic cameras of the RPX rooms: gain, red and blue gain, detail
+    /// level and fine gain.
+    /// </summary>
+    public class PanasonicCamerasPage : CamerasPage
+    {
+        private PanasonicCamera camera;
+        private bool updateInProgress;
+        private NumericUpDown udGain = Ud("udGain", 0), udRGain = Ud("udRGain", 1), udBGain = Ud("udBGain", 2), udDtl = Ud("udDtl", 3), udFineGain = Ud("udFineGain", 4);
+        private Label lbVersion = new Label { Location = new Point(300, 70), Size = new Size(200, 20), Name = "lbVersion" };
+
+        private static NumericUpDown Ud(string name, int row)
+        {
+            return new NumericUpDown { Name = name, Location = new Point(120, 70 + 30 * row), Size = new Size(60, 20), Minimum = -128, Maximum = 127 };
+        }
+
+        public PanasonicCamerasPage()
+        {
+            string[] labels = { "Gain", "Red gain", "Blue gain", "Detail level", "Fine gain" };
+            NumericUpDown[] uds = { udGain, udRGain, udBGain, udDtl, udFineGain };
+            for (int i = 0; i < uds.Length; i++)
+            {
+                Controls.Add(new Label { Text = labels[i], Location = new Point(15, 72 + 30 * i), AutoSize = true });
+                NumericUpDown ud = uds[i];
+                ud.ValueChanged += delegate { if (!updateInProgress) startUdCtrlTimer(ud); };
+                Controls.Add(ud);
+            }
+            Controls.Add(lbVersion);
+            maxCodecs = 4;
+            PostInitComponent();
+        }
+
+        public override bool SetCodec(int codec, string address)
+        {
+            if (codec != selectedCodec && codec != -1)
+            {
+                camera = tpctrl.GetCamera(codec, TpController.CameraType.Panasonic) as PanasonicCamera;
+                if (camera == null)
+                {
+                    base.SetCodec(-1, address);
+                    enterWaitState();
+                    SetStatus("Unexpected camera model!");
+                    return true;
+                }
+            }
+            return base.SetCodec(codec, address);
+        }
+
+        protected override void enterWaitState()
+        {
+            foreach (Control c in Controls)
+                if (c is NumericUpDown) c.Enabled = false;
+            base.enterWaitState();
+        }
+
+        protected override bool updatePage()
+        {
+            if (!camera.IsCameraReady())
+                return false;
+            updateInProgress = true;
+            udGain.Value = camera.GetGain();
+            udRGain.Value = camera.GetRedGain();
+            udBGain.Value = camera.GetBlueGain();
+            udDtl.Value = camera.GetDtlLevel();
+            udFineGain.Value = camera.GetFineGain();
+            lbVersion.Text = "Version " + camera.GetVersionMajor() + "." + camera.GetVersionMinor() + "." + camera.GetVersionRevision();
+            updateInProgress = false;
+            foreach (Control c in Controls)
+                if (c is NumericUpDown) c.Enabled = true;
+            exitWaitState();
+            return true;
+        }
+
+        protected override void OnCtrlValueChanged(object ctrl)
+        {
+            int v = (int)((NumericUpDown)ctrl).Value;
+            if (ctrl == udGain) camera.SetGain(v);
+            else if (ctrl == udRGain) camera.SetRedGain(v);
+            else if (ctrl == udBGain) camera.SetBlueGain(v);
+            else if (ctrl == udDtl) camera.SetDtlLevel(v);
+            else if (ctrl == udFineGain) camera.SetFineGain(v);
+        }
+    }
+}

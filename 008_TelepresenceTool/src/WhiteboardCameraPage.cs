@@ -1,0 +1,56 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Dratavia.vertical;
+
+namespace TelepresenceTool
+{
+    /// <summary>
+    /// The whiteboard (content) camera of an RPX room's first codec: select it, move it, and set
+    /// and recall its content presets.
+    /// </summary>
+    public class WhiteboardCameraPage : TpPage
+    {
+        private TpController tpctrl;
+        private ComboBox cbCamera = new ComboBox { Location = new Point(100, 15), Size = new Size(160, 21), DropDownStyle = ComboBoxStyle.DropDownList, Name = "cbCamera" };
+        private NumericUpDown udPreset = new NumericUpDown { Location = new Point(100, 50), Size = new Size(50, 20), Minimum = 0, Maximum = 99, Name = "udPreset" };
+
+        public WhiteboardCameraPage()
+        {
+            Controls.Add(new Label { Text = "Camera", Location = new Point(15, 18), AutoSize = true });
+            Controls.Add(new Label { Text = "Preset", Location = new Point(15, 52), AutoSize = true });
+            cbCamera.SelectedIndexChanged += delegate { if (tpctrl != null) tpctrl.SelectNearCamera(0, (int)cbCamera.SelectedItem); };
+            Button set = new Button { Text = "Set", Location = new Point(160, 48), Size = new Size(60, 24), Name = "btnSet" };
+            set.Click += delegate
+            {
+                Camera cam = tpctrl == null ? null : tpctrl.GetCamera(0);
+                if (cam != null) cam.ContentPresetSet((int)udPreset.Value);
+            };
+            Button go = new Button { Text = "Go", Location = new Point(225, 48), Size = new Size(60, 24), Name = "btnGo" };
+            go.Click += delegate { if (tpctrl != null) tpctrl.CamPresetGo(0, (int)udPreset.Value); };
+            Controls.AddRange(new Control[] { cbCamera, udPreset, set, go });
+            int i = 0;
+            foreach (int[] d in new[] { new[] { -1, 0, 0 }, new[] { 1, 0, 0 }, new[] { 0, 1, 0 }, new[] { 0, -1, 0 }, new[] { 0, 0, 1 }, new[] { 0, 0, -1 } })
+            {
+                int[] dir = d;
+                Button b = new Button { Text = new[] { "Left", "Right", "Up", "Down", "Zoom +", "Zoom -" }[i], Location = new Point(15 + 65 * i++, 90), Size = new Size(60, 26) };
+                b.MouseDown += delegate { if (tpctrl != null) tpctrl.CamPtzMove(0, dir[0], dir[1], dir[2]); };
+                b.MouseUp += delegate { if (tpctrl != null) tpctrl.CamPtzStop(0); };
+                Controls.Add(b);
+            }
+        }
+
+        /// <summary>
+        /// Lists the content cameras of the first codec, the cameras not used for people.
+        /// </summary>
+        public override void Initialize(TpController tp, TpModel model)
+        {
+            tpctrl = tp;
+            cbCamera.Items.Clear();
+            int[] people = tp.GetPeopleCameras(0) ?? new int[0];
+            for (int cam = 1; cam <= 4; cam++)
+                if (Array.IndexOf(people, cam) < 0 && tp.GetCameraContent(0, cam).ToLower() == "content")
+                    cbCamera.Items.Add(cam);
+        }
+    }
+}
