@@ -75,7 +75,11 @@ namespace TelepresenceTool
                 if (ev.Percent >= 0) ShowStatus(ev.num, "Configuring " + ev.Percent + "%", null);
             };
             tpctrl.OnRebootEvent += delegate(object s, TpController.RebootEventArgs ev) { ShowStatus(ev.num, "Rebooting", null); };
-            FormClosing += delegate { abortConfig.Set(); };
+            FormClosing += delegate
+            {
+                abortConfig.Set();
+                new Thread(() => tpctrl.Disconnect()) { IsBackground = true }.Start();
+            };
         }
 
         /// <summary>
@@ -207,12 +211,15 @@ namespace TelepresenceTool
 
         private void tpctrl_OnConnectionEvent(object sender, TpController.ConnectionEventArgs ev)
         {
+            if (IsDisposed || !IsHandleCreated)
+                return;
             if (InvokeRequired)
             {
                 BeginInvoke(new TpController.ConnectionEvent(tpctrl_OnConnectionEvent), sender, ev);
                 return;
             }
-            if (ev.num < 0)
+            // Connect All also reaches codecs that are connected already; their refusal is no news.
+            if (ev.num < 0 || ev.msg == "ConnectFailed" && tpctrl.GetIsConnected(ev.num))
                 return;
             ShowStatus(ev.num, ev.msg, null);
             if (codecs[ev.num].btnCamera != null)
@@ -230,7 +237,7 @@ namespace TelepresenceTool
         /// </summary>
         protected void ShowStatus(int num, string state, string info)
         {
-            if (num < 0 || num >= codecs.Length)
+            if (num < 0 || num >= codecs.Length || IsDisposed || !IsHandleCreated)
                 return;
             if (InvokeRequired)
             {
