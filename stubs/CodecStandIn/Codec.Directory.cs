@@ -43,7 +43,7 @@ namespace CodecStandIn
                     s.Line("import started");
                     return true;
                 case "importcomplete":
-                    s.Line("import succeeded");
+                    s.Line("error: no import in progress");
                     return true;
             }
             return false;

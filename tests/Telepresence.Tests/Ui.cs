@@ -14,7 +14,8 @@ namespace Telepresence.Tests
     {
         /// <summary>
         /// Runs start; each step is called every 100 ms until it returns true, then the next.
-        /// After 90 s every open form is closed. Returns how many steps completed.
+        /// Then, or after 90 s, every open form is closed, the newest first. Returns how many
+        /// steps completed.
         /// </summary>
         public static int Run(Action start, params Func<bool>[] steps)
         {
@@ -28,7 +29,7 @@ namespace Telepresence.Tests
                 if (done == steps.Length || Environment.TickCount - started > 90000)
                 {
                     t.Stop();
-                    foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToArray())
                         f.Close();
                 }
             };

@@ -92,7 +92,8 @@ namespace HDXDownGradeTool
         } // backgroundWorker1_RunWorkerCompleted
 
         /// <summary>
-        /// Steps run in this order, each only if all earlier steps raised no exception. Progress
+        /// Steps run in this order, each only if all earlier steps raised no exception and the
+        /// connection was made. Progress
         /// goes 20, 40, 60, 80, and completion sets 100. A null process leaves downgradeSuccess
         /// false, so the run is reported as failed.
         /// </summary>
@@ -121,7 +122,7 @@ namespace HDXDownGradeTool
                 if (okToProceed) {
                     try {
                         logMessage("HDXDownGradeTool connect to port 24.");
-                        hdxDirProcess.connectToHDX();
+                        okToProceed = hdxDirProcess.connectToHDX();
                         backgroundWorker1.ReportProgress(40);
                     }
                     catch (Exception) {

@@ -595,16 +595,15 @@ namespace Dratavia.vertical
                         clonedSiteInfo.PREFCALLNUMBER = splitedEntries.ElementAt(addIndex).H323ADDRESS;
                         clonedSiteInfo.UNIQUEID = splitedEntries.ElementAt(addIndex).UNIQUEID;
                         clonedSiteInfo.SITENAME = splitedEntries.ElementAt(addIndex).NAME;
-                        // When the matched site is last in the list, the copies are appended after
-                        // it. Otherwise they are inserted into the list at positions counted from
-                        // the matched site's index.
+                        // The copies follow the matched site in split order: appended when it is
+                        // last in the list, otherwise inserted right after it.
                         if (index == groupEntry.SITEADDRESSES.Count - 1)
                         {
                             groupEntry.SITEADDRESSES.Add(clonedSiteInfo);
                         }
                         else
                         {
-                            groupEntry.SITEADDRESSES.Insert(index + (addIndex - 1), clonedSiteInfo);
+                            groupEntry.SITEADDRESSES.Insert(index + addIndex, clonedSiteInfo);
                         }
                     }
                 }

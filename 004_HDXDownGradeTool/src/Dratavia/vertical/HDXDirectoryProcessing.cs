@@ -120,12 +120,11 @@ namespace Dratavia.vertical
                 api.connect();
                 // Waits up to 15000 ms for api_OnConnected. OnConnectFailed never sets this event,
                 // so a refused connection waits the full 15 s.
-                if (ConnectedReady.WaitOne(15000, false) == false)
+                vsxApiConnected = ConnectedReady.WaitOne(15000, false);
+                if (vsxApiConnected == false)
                 {
                     Console.WriteLine("HDXDirectoryProcess ERROR could not connect to " + addr);
-                    vsxApiConnected = false;
                 }
-                vsxApiConnected = true;
                 // The raw handler is attached only after the connect wait, so responses before
                 // this point are not queued. Calling this twice attaches it twice, and every
                 // response is then queued twice.
@@ -288,8 +287,8 @@ namespace Dratavia.vertical
 
         /// <summary>
         /// Sends importdirectory and waits up to 2000 ms for "import start". It then sends the
-        /// whole converted directory as one command, then importcomplete. A null export sends
-        /// nothing.
+        /// whole converted directory as one command, then importcomplete, and waits up to 2000 ms
+        /// for "import succeeded". A null export sends nothing.
         /// </summary>
         private void importFeaturedDirectory()
         {
@@ -310,7 +309,6 @@ namespace Dratavia.vertical
                     logMessage("HDXDirectoryProcess SendAPICommand - importdirectory");
 
                     api.SendAPICommand(sendCmd);
-                    api.SendAPICommand("importcomplete");
 
                     api.SendAndWait("importcomplete", "import succeeded", 2000, out response);
 
