@@ -233,7 +233,7 @@ namespace RpxSnapshot
         {
             Console.WriteLine("RpxSnapshot is a tool to capture main camera snapshots from a telepresence room.\n" +
                 "The codecs must have \"Allow Video Display on web\" enabled.\n" +
-                "The output file is a single PNG image containing the composite image from all the cameras.\n" +
+                "The output file is a single JPEG image containing the composite image from all the cameras.\n" +
                 "If the telepresence system is in a call, the snapshot will be a small low resolution image.\n" +
                 "If it is not in a call, it will be a composite of 4CIF images.\n" +
                 "If the telepresence system is a version prior to RPX/TPX 1.5, it will be a small low resolution image.");
