@@ -84,6 +84,7 @@ namespace Dratavia.vertical
 
             try
             {
+                log.Log("LoadPage() " + url);
                 if (pswd != null && pswd.Length > 0)
                     ((WebBrowser)webBrowser).Navigate(url.Insert(7, "admin:" + pswd + "@"));
                 else

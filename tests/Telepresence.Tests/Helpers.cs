@@ -29,6 +29,17 @@ namespace Telepresence.Tests
             return true;
         }
 
+        /// <summary>Runs f and returns what the library logged meanwhile.</summary>
+        public static string Logged(Action f)
+        {
+            StringWriter w = new StringWriter();
+            var listener = new System.Diagnostics.TextWriterTraceListener(w);
+            System.Diagnostics.Trace.Listeners.Add(listener);
+            try { f(); }
+            finally { System.Diagnostics.Trace.Listeners.Remove(listener); }
+            return w.ToString();
+        }
+
         /// <summary>A stand-in codec on 127.0.0.1 and free high ports.</summary>
         public static CodecStandIn.Codec Codec(string addr = "127.0.0.1", int basePort = 0, params string[] options)
         {

@@ -416,13 +416,13 @@ namespace UploadLogo
             }
             catch (WebException we)
             {
-                vertical.log.Log("urlTest() WebException");
-                vertical.log.Log(we.ToString());
+                log.Log("urlTest() WebException");
+                log.Log(we.ToString());
             }
             catch (Exception e)
             {
-                vertical.log.Log("urlTest() Exception");
-                vertical.log.Log(e.ToString());
+                log.Log("urlTest() Exception");
+                log.Log(e.ToString());
             }
             finally
             {
@@ -552,7 +552,7 @@ namespace UploadLogo
                         {
                             // filename carries the full local path as chosen in the dialog.
                             header = String.Format("Content-Disposition: form-data; name=\"{0}\"; filename=\"{1}\"\r\n", key.name, key.value);
-                            header += " Content-Type: image/x-png\r\n\r\n";
+                            header += "Content-Type: image/x-png\r\n\r\n";
 
                             writer.Write(Encoding.ASCII.GetBytes("\r\n--" + boundary + "\r\n"));
                             writer.Write(Encoding.UTF8.GetBytes(header));
@@ -575,8 +575,8 @@ namespace UploadLogo
             }
             catch (Exception e)
             {
-                vertical.log.Log("generateMultiPartData() Exception");
-                vertical.log.Log(e.ToString());
+                log.Log("generateMultiPartData() Exception");
+                log.Log(e.ToString());
             }
 
             return data;
@@ -620,13 +620,13 @@ namespace UploadLogo
             }
             catch (WebException we)
             {
-                vertical.log.Log("postData() WebException");
-                vertical.log.Log(we.ToString());
+                log.Log("postData() WebException");
+                log.Log(we.ToString());
             }
             catch (Exception e)
             {
-                vertical.log.Log("postData() Exception");
-                vertical.log.Log(e.ToString());
+                log.Log("postData() Exception");
+                log.Log(e.ToString());
             }
             finally
             {
