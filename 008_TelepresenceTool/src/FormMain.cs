@@ -39,6 +39,8 @@ namespace TelepresenceTool
         private Button btnConnect = new Button { Name = "btnConnect" };
         private Button btnDisconnect = new Button { Name = "btnDisconnect" };
         private Button btnConfigure = new Button { Name = "btnConfigure" };
+        private Button btnAddressBook = new Button { Name = "btnAddressBook", Text = "Address Book..." };
+        protected FormAddressBook addressBook = new FormAddressBook();
         private List<TabPage> allPages = new List<TabPage>();
         private ToolTip toolTip = new ToolTip();
         private ManualResetEvent abortConfig = new ManualResetEvent(false);
@@ -65,7 +67,17 @@ namespace TelepresenceTool
             btnConnect.Click += delegate { ConnectAll(); };
             btnDisconnect.Click += delegate { DisconnectAll(); };
             btnConfigure.Click += delegate { ConfigureAll(); };
-            Controls.AddRange(new Control[] { btnConnect, btnDisconnect, btnConfigure });
+            btnAddressBook.SetBounds(560, 90, 110, 26);
+            btnAddressBook.Click += delegate
+            {
+                bool connected = false;
+                for (int i = 0; i < getNumCodecs(); i++)
+                    connected |= tpctrl.GetIsConnected(i);
+                addressBook.ShowPopup(codecs[0].tbAddress.Text.Trim(), !connected, true, PointToScreen(new Point(btnAddressBook.Left, btnAddressBook.Bottom)));
+            };
+            addressBook.Save += delegate { SaveSettings(); };
+            addressBook.Open += new FormAddressBook.OpenEvent(addressBook_Open);
+            Controls.AddRange(new Control[] { btnConnect, btnDisconnect, btnConfigure, btnAddressBook });
 
             tpctrl.OnConnectionEvent += new TpController.ConnectionEvent(tpctrl_OnConnectionEvent);
             tpctrl.OnSystemNameEvent += delegate(object s, TpController.SystemNameEventArgs ev) { ShowStatus(ev.num, null, ev.SystemName); };
@@ -165,6 +177,28 @@ namespace TelepresenceTool
             {
                 Dratavia.vertical.log.Log("Unable to save the setup: " + ex.Message);
             }
+        }
+
+        /// <summary>
+        /// An address book entry was made the live setup: its addresses fill the rows, or the
+        /// window of its model takes this one's place, as Program opens it.
+        /// </summary>
+        private void addressBook_Open(object sender, FormAddressBook.OpenEventArgs ev)
+        {
+            TpToolSettings s = TpToolSettings.Restore();
+            if (s == null)
+                return;
+            if (s.model == getModel())
+            {
+                ShowSettings(s);
+                return;
+            }
+            FormMain other = Program.createForm(s.model, s.people, s.content);
+            if (other == null)
+                return;
+            other.FormClosed += delegate { Close(); };
+            Hide();
+            other.Show();
         }
 
         protected void ConnectAll()

@@ -41,8 +41,23 @@ namespace TelepresenceTool
 
         private static bool showForm(TpModel model, Monitor people, Monitor content)
         {
-            bool retVal = false;
+            FormMain formMain = createForm(model, people, content);
 
+            // Application.Run blocks until the main form closes, so this method only
+            // returns after the whole session ends, and true means a window was shown, not
+            // that it is still open.
+            if (formMain != null)
+                Application.Run(formMain);
+
+            return formMain != null;
+        }
+
+        /// <summary>
+        /// The main window of a model and displays from tpForms, or null when the table has no row
+        /// for them.
+        /// </summary>
+        internal static FormMain createForm(TpModel model, Monitor people, Monitor content)
+        {
             // Linear scan in table order; the table is small enough that this runs once per start
             // with no cost worth indexing.
             foreach (TpForm tpForm in tpForms)
@@ -64,21 +79,14 @@ namespace TelepresenceTool
                     formMain.People = tpForm.People;
                     formMain.Content = tpForm.Content;
 
-                    // Application.Run blocks until the main form closes, so this method only
-                    // returns after the whole session ends, and true means a window was shown, not
-                    // that it is still open.
-                    Application.Run(formMain);
-
-                    retVal = true;
-
                     // Only the first matching entry is used, so a duplicate combination added
                     // later in the table would never be reached; table order decides which form
                     // wins.
-                    break;
+                    return formMain;
                 }
             }
 
-            return retVal;
+            return null;
         }
 
         /// <summary>
