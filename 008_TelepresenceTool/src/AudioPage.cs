@@ -190,6 +190,8 @@ namespace TelepresenceTool
 
         private void btnMics_CheckedChanged(object sender, EventArgs e)
         {
+            if (!btnMics.Checked)
+                return;
             // Code for calibration control
             if (calibrationModel != null)
             {
@@ -206,6 +208,8 @@ namespace TelepresenceTool
 
         private void btnSpeakers_CheckedChanged(object sender, EventArgs e)
         {
+            if (!btnSpeakers.Checked)
+                return;
             // Code for calibration control
             if (calibrationModel != null)
             {
@@ -223,6 +227,8 @@ namespace TelepresenceTool
 
         private void btnMicCalibration_CheckedChanged(object sender, EventArgs e)
         {
+            if (!btnMicCalibration.Checked)
+                return;
             if (tpctrl != null)
             {
                 // The device page is blanked while calibrating because the browser is hidden and
@@ -238,7 +244,7 @@ namespace TelepresenceTool
             panel1.AutoScroll = true;
 
             // The calibration container is created once and kept. Later selections only show it
-            // again.
+            // again, with the layout and event handlers of the first.
             if (calibrationModel == null)
             {
                 calibrationModel = new CalibrationModel();
@@ -249,6 +255,9 @@ namespace TelepresenceTool
             else
             {
                 calibrationModel.Show();
+                if (tpctrl != null)
+                    tpctrl.EnableAudioDebugCommands(23);
+                return;
             }
 
             // Several hardware variants share one seat layout. Tpx306 and Otx300_1080 use OTX300,

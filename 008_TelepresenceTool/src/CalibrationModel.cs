@@ -47,19 +47,18 @@ namespace TelepresenceTool
         }
 
         /// <summary>
-        /// Offers the room variants of the RPX models; the first is the one shown at start.
+        /// Offers the RPX room variants, the model's own (RPX204 or RPX408) selected at start.
         /// </summary>
         public void Initialize(AudioPage.Itp_Model model)
         {
             loading = true;
             cbRoom.Items.Clear();
-            if (model == AudioPage.Itp_Model.RPX200)
-                cbRoom.Items.AddRange(new object[] { "RPX204", "RPX208", "RPX210" });
-            else if (model == AudioPage.Itp_Model.RPX400)
-                cbRoom.Items.AddRange(new object[] { "RPX408", "RPX418" });
-            cbRoom.Visible = cbRoom.Items.Count > 0;
+            cbRoom.Visible = model == AudioPage.Itp_Model.RPX200 || model == AudioPage.Itp_Model.RPX400;
             if (cbRoom.Visible)
-                cbRoom.SelectedIndex = 0;
+            {
+                cbRoom.Items.AddRange(new object[] { "RPX204", "RPX208", "RPX210", "RPX408", "RPX418" });
+                cbRoom.SelectedItem = model == AudioPage.Itp_Model.RPX200 ? "RPX204" : "RPX408";
+            }
             loading = false;
         }
 

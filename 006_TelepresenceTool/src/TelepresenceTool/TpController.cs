@@ -335,6 +335,7 @@ namespace TelepresenceTool
             if (api[0].isConnected)
             {
                 api[0].connectDebug();
+                api[0].OnRawDebugEvent -= new VsxApi.rawEvent(debugApi_OnRawDebugEvent);
                 api[0].OnRawDebugEvent += new VsxApi.rawEvent(debugApi_OnRawDebugEvent);
             }
         }
