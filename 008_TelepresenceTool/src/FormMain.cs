@@ -44,6 +44,7 @@ namespace TelepresenceTool
         private List<TabPage> allPages = new List<TabPage>();
         private ToolTip toolTip = new ToolTip();
         private ManualResetEvent abortConfig = new ManualResetEvent(false);
+        private Button[] defaultCameraButtons = new Button[4];
 
         public FormMain()
         {
@@ -57,8 +58,11 @@ namespace TelepresenceTool
                 r.tbAddress.Name = "tbAddress" + i;
                 r.tbPassword.SetBounds(210, y, 90, 20);
                 r.tbPassword.Name = "tbPassword" + i;
-                r.lbStatus.SetBounds(305, y + 3, 250, 18);
+                r.lbStatus.SetBounds(305, y + 3, 170, 18);
                 r.lbStatus.Name = "lbStatus" + i;
+                // A window without camera buttons of its own selects cameras with these.
+                r.btnCamera = defaultCameraButtons[i] = new Button { Text = "Camera", Name = "btnCamera" + i };
+                r.btnCamera.SetBounds(480, y - 1, 70, 22);
                 Controls.AddRange(new Control[] { r.lbName, r.tbAddress, r.tbPassword, r.lbStatus });
             }
             btnConnect.SetBounds(560, 120, 110, 26);
@@ -106,6 +110,8 @@ namespace TelepresenceTool
             for (int i = 0; i < codecs.Length; i++)
             {
                 int codec = i;
+                if (codecs[i].btnCamera == defaultCameraButtons[i])
+                    Controls.Add(codecs[i].btnCamera);
                 if (codecs[i].btnCamera != null)
                     codecs[i].btnCamera.Click += delegate { SelectCodecCamera(codec); };
             }
@@ -122,7 +128,10 @@ namespace TelepresenceTool
                 bool used = i < n;
                 codecs[i].lbName.Visible = codecs[i].tbAddress.Visible = codecs[i].tbPassword.Visible = codecs[i].lbStatus.Visible = used;
                 if (codecs[i].btnCamera != null)
+                {
                     codecs[i].btnCamera.Enabled = false;
+                    codecs[i].btnCamera.Visible &= used;
+                }
             }
             TpToolSettings s = TpToolSettings.Restore();
             if (s != null && s.model == getModel())

@@ -439,6 +439,13 @@ namespace CodecStandIn
             }
         }
 
+        /// <summary>Starts sending content from the near site, as a presenter does.</summary>
+        public void StartContent()
+        {
+            SendingContent = true;
+            Broadcast("content", "notification:content:near:2:content:start");
+        }
+
         /// <summary>The camera picture: a plain colour, 320 x 240.</summary>
         public byte[] Snapshot()
         {
