@@ -40,11 +40,14 @@ namespace Telepresence.Tests
             return w.ToString();
         }
 
+        /// <summary>Each stand-in gets ports of its own, from a base that differs between runs.</summary>
+        static int nextPort = 10000 + (Environment.TickCount & 0xfff) * 3;
+
         /// <summary>A stand-in codec on 127.0.0.1 and free high ports.</summary>
         public static CodecStandIn.Codec Codec(string addr = "127.0.0.1", int basePort = 0, params string[] options)
         {
             if (basePort == 0)
-                basePort = 20000 + new Random().Next(3000) * 3;
+                basePort = Interlocked.Add(ref nextPort, 3);
             CodecStandIn.Codec c = new CodecStandIn.Codec();
             c.Address = addr;
             c.ApiPort = basePort;
