@@ -17,9 +17,8 @@ namespace TelepresenceTool
             codecs[0].btnCamera = btnCamera0;
             codecs[1].btnCamera = btnCamera1;
             codecs[2].btnCamera = btnCamera2;
-            // getModel is virtual, so a subclass's model decides which alignment tab survives and
-            // whether ATX setup scripts are used.
-            TpModel model = getModel();
+            // isAtx is virtual, so a subclass decides which alignment tab survives and whether ATX
+            // setup scripts are used.
             if (isAtx())
             {
                 SetupFileFormat = "TelepresenceTool.ConfigScripts.ATX.ATX{0}{1}_Setup{2}.txt";
