@@ -9,8 +9,24 @@ using Xunit;
 namespace Telepresence.Tests
 {
     /// <summary>HDXDownGradeTool: the form's downgrade against a stand-in codec, and HDXDirectory's rules.</summary>
-    public class HdxDowngradeTests
+    public class HdxDowngradeTests : IDisposable
     {
+        /// <summary>A stand-in codec holding the test directory, on the port the tool connects to.</summary>
+        CodecStandIn.Codec codec = Util.Codec("127.0.0.1", 0, "--password", "pw");
+        int port = VsxApi.DefaultTelnetPortNumber;
+
+        public HdxDowngradeTests()
+        {
+            codec.DirectoryXml = Data("directory.xml");
+            VsxApi.DefaultTelnetPortNumber = codec.ApiPort;
+        }
+
+        public void Dispose()
+        {
+            VsxApi.DefaultTelnetPortNumber = port;
+            codec.Stop();
+        }
+
         static string Data(string name)
         {
             return File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(HdxDowngradeTests).Assembly.Location), "data", name));
@@ -52,47 +68,31 @@ namespace Telepresence.Tests
         [Fact]
         public void DowngradeSplitsMultiAddressEntriesAndTheGroupListsThemInOrder()
         {
-            var codec = Util.Codec("127.0.0.1", 0, "--password", "pw");
-            codec.DirectoryXml = Data("directory.xml");
-            int port = VsxApi.DefaultTelnetPortNumber;
-            VsxApi.DefaultTelnetPortNumber = codec.ApiPort;
-            try
-            {
-                string[] r = Downgrade("127.0.0.1", "pw");
-                Assert.Contains("HDXDownGradeTool Downgrade Task Accomplished.", r[0]);
-                Assert.Equal("Entries Downgraded", r[1]);
-                XElement dir = XElement.Parse(codec.DirectoryXml);
-                Assert.Equal(new[] { "Room A1", "Room A2", "Lab1", "Lab2", "Lab3", "Desk" }.OrderBy(x => x), Names(dir, "entry").OrderBy(x => x));
-                XElement group = dir.Elements("entrytype").Single(e => (string)e.Attribute("type") == "group");
-                string[] sites = group.Descendants().SelectMany(e => e.Attributes()).Where(a => a.Name.LocalName.StartsWith("site_name_")).Select(a => a.Value).ToArray();
-                Assert.Equal(new[] { "Room A1", "Room A2", "Lab1", "Lab2", "Lab3", "Desk" }, sites);
-                Assert.Equal(1, codec.Log.Count(l => l == "importcomplete"));
-            }
-            finally { VsxApi.DefaultTelnetPortNumber = port; codec.Stop(); }
+            string[] r = Downgrade("127.0.0.1", "pw");
+            Assert.Contains("HDXDownGradeTool Downgrade Task Accomplished.", r[0]);
+            Assert.Equal("Entries Downgraded", r[1]);
+            XElement dir = XElement.Parse(codec.DirectoryXml);
+            Assert.Equal(new[] { "Room A1", "Room A2", "Lab1", "Lab2", "Lab3", "Desk" }.OrderBy(x => x), Names(dir, "entry").OrderBy(x => x));
+            XElement group = dir.Elements("entrytype").Single(e => (string)e.Attribute("type") == "group");
+            string[] sites = group.Descendants().SelectMany(e => e.Attributes()).Where(a => a.Name.LocalName.StartsWith("site_name_")).Select(a => a.Value).ToArray();
+            Assert.Equal(new[] { "Room A1", "Room A2", "Lab1", "Lab2", "Lab3", "Desk" }, sites);
+            Assert.Equal(1, codec.Log.Count(l => l == "importcomplete"));
         }
 
         [Fact]
         public void WrongPasswordAndUnreachableCodecFailAndABadAddressIsRefused()
         {
-            var codec = Util.Codec("127.0.0.1", 0, "--password", "pw");
-            codec.DirectoryXml = Data("directory.xml");
-            int port = VsxApi.DefaultTelnetPortNumber;
-            VsxApi.DefaultTelnetPortNumber = codec.ApiPort;
-            try
-            {
-                string[] r = Downgrade("127.0.0.1", "wrong");
-                Assert.Contains("HDXDownGradeTool Downgrade Task Failed.", r[0]);
-                Assert.Equal("Directory Downgrade Failed.", r[1]);
-                Assert.DoesNotContain("exportdirectory", codec.Log);
+            string[] r = Downgrade("127.0.0.1", "wrong");
+            Assert.Contains("HDXDownGradeTool Downgrade Task Failed.", r[0]);
+            Assert.Equal("Directory Downgrade Failed.", r[1]);
+            Assert.DoesNotContain("exportdirectory", codec.Log);
 
-                codec.Stop();
-                r = Downgrade("127.0.0.1", "pw");
-                Assert.Contains("HDXDownGradeTool Downgrade Task Failed.", r[0]);
+            codec.Stop();
+            r = Downgrade("127.0.0.1", "pw");
+            Assert.Contains("HDXDownGradeTool Downgrade Task Failed.", r[0]);
 
-                r = Downgrade("127.0.0.256", "pw");
-                Assert.Equal("HDX IP Address Missing", r[1]);
-            }
-            finally { VsxApi.DefaultTelnetPortNumber = port; codec.Stop(); }
+            r = Downgrade("127.0.0.256", "pw");
+            Assert.Equal("HDX IP Address Missing", r[1]);
         }
 
         [Fact]
