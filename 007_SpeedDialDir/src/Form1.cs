@@ -695,7 +695,7 @@ namespace SpeedDialDir
 					curpos = prepos;
 					prepos = i+1;
 					int val = Convert.ToInt32(_ipAddress.Substring(curpos,(i-curpos)));
-					ret = ret&&(val<256&&val>0);
+					ret = ret&&(val<256&&val>=0);
 					it++;
 				}
 				else if(_ip[i] == ':')
@@ -703,7 +703,7 @@ namespace SpeedDialDir
 					curpos = prepos;
 					prepos = i+1;
 					int val = Convert.ToInt32(_ipAddress.Substring(curpos,(i-curpos)));
-					ret = ret&&(val<256&&val>0);
+					ret = ret&&(val<256&&val>=0);
 					it++;
 					port = true;
 				}	
@@ -713,7 +713,7 @@ namespace SpeedDialDir
 					if(i == (ip_len-1) && !port){
 						curpos = prepos;
 						int val = Convert.ToInt32(_ipAddress.Substring(curpos,(i-curpos+1)));
-						ret = ret&&(val<256&&val>0);
+						ret = ret&&(val<256&&val>=0);
 					}else{
 						if(i ==(ip_len-1)){
 							if(port){

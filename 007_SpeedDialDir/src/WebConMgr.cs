@@ -108,7 +108,7 @@ namespace SpeedDialDir
             {
                 WebResponse webResponse = webRequest.GetResponse();
                 if (webResponse == null) { return null; }
-                StreamReader sr = new StreamReader(webResponse.GetResponseStream());
+                using (StreamReader sr = new StreamReader(webResponse.GetResponseStream()))
                 // Read the response from the server  
                 return sr.ReadToEnd().Trim();
             }
@@ -212,7 +212,7 @@ namespace SpeedDialDir
             {
                 WebResponse webRes = webRequest.GetResponse();
                 if (webRes == null) { return null; }
-                StreamReader sr = new StreamReader(webRes.GetResponseStream());
+                using (StreamReader sr = new StreamReader(webRes.GetResponseStream()))
                 // Get details from the response object
                 return sr.ReadToEnd().Trim();
             }
@@ -531,7 +531,7 @@ namespace SpeedDialDir
             {
                 WebResponse webResponse = webRequest.GetResponse();
                 if (webResponse == null) { return null; }
-                StreamReader sr = new StreamReader(webResponse.GetResponseStream());
+                using (StreamReader sr = new StreamReader(webResponse.GetResponseStream()))
                 return sr.ReadToEnd().Trim();
             }
             catch (WebException ex)
@@ -566,6 +566,7 @@ namespace SpeedDialDir
                 {
                     StreamReader sr = new StreamReader(webResponse.GetResponseStream());
                     string result = sr.ReadToEnd().Trim();
+                    sr.Close();
                     // The unescaped '.' matches any character; for example "systemsoftwareversion
                     // ... - 4.1.2" gives major 4 and minor 1.
                     System.Text.RegularExpressions.Regex regver = new System.Text.RegularExpressions.Regex("systemsoftwareversion.* - (?<major>\\d+).(?<minor>\\d+).");
@@ -635,7 +636,7 @@ namespace SpeedDialDir
             {
                 WebResponse webResponse = webRequest.GetResponse();
                 if (webResponse == null) { return null; }
-                StreamReader sr = new StreamReader(webResponse.GetResponseStream());
+                using (StreamReader sr = new StreamReader(webResponse.GetResponseStream()))
                 return sr.ReadToEnd().Trim();
             }
             catch (WebException ex)

@@ -1,6 +1,6 @@
 using System;
 using System.Xml;
-using SystemConfig_Parser;
+using static SpeedDialDir.SystemConfig_Parser;
 
 namespace SpeedDialDir
 {

@@ -21,6 +21,23 @@ namespace CodecStandIn
         {
             switch (path)
             {
+                case "":
+                    return Html(SystemName, "<script>var model = \"" + Settings["model"] + "\";</script>");
+                case "a_main.htm":
+                    return Html("Home", "<div id=\"systemsoftwareversion\">Software Version - " + Version + "</div>");
+                case "a_exportdirectoryasabk.cgi":
+                    Dictionary<string, byte[]> upload = Multipart(body, req.ContentType);
+                    if (upload.ContainsKey("file"))
+                        ImportFile(Encoding.UTF8.GetString(upload["file"]));
+                    return Html("a_directoryimportexport.htm", "");
+                case "a_abkcommand.cgi":
+                    type = "text/xml";
+                    return Encoding.UTF8.GetBytes(LocalEntries());
+                case "a_sites.htm":
+                    return Html("Sites", "<script>\r\nvar g_Sites = \"" + SpeedDialSites() + "\";\r\nvar searchParams = \"\";\r\n</script>");
+                case "a_updateselectedsites.cgi":
+                    SetSpeedDials(Form(body)["selectedsite"]);
+                    return Html("a_sites.htm", "");
                 case "a_screensaver2.htm":
                     return Html("Screen saver - a_screensaver2.htm",
                         "<div id=\"mylogo\">" + (Logo != null ? "<img src=\"mylogo.png\">" : "No custom logo") + "</div>" +
@@ -53,7 +70,7 @@ namespace CodecStandIn
             int b = contentType == null ? -1 : contentType.IndexOf("boundary=");
             if (b < 0)
                 return parts;
-            byte[] delimiter = Encoding.ASCII.GetBytes("--" + contentType.Substring(b + 9).Trim('"'));
+            byte[] delimiter = Encoding.ASCII.GetBytes("--" + contentType.Substring(b + 9).Trim().Trim('"'));
             int start = IndexOf(body, delimiter, 0);
             while (start >= 0)
             {
@@ -78,6 +95,19 @@ namespace CodecStandIn
                 start = end;
             }
             return parts;
+        }
+
+        /// <summary>The fields of a URL-encoded form body by their name.</summary>
+        private static Dictionary<string, string> Form(byte[] body)
+        {
+            Dictionary<string, string> fields = new Dictionary<string, string>();
+            foreach (string pair in Encoding.ASCII.GetString(body).Split('&'))
+            {
+                int eq = pair.IndexOf('=');
+                if (eq > 0)
+                    fields[pair.Substring(0, eq)] = Uri.UnescapeDataString(pair.Substring(eq + 1).Replace('+', ' '));
+            }
+            return fields;
         }
 
         private static int IndexOf(byte[] data, byte[] what, int from)
