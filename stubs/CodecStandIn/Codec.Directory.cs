@@ -1,8 +1,10 @@
 // Stand-in for the codec device: its directory, over the API port and the web server (see Codec.cs).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 
 namespace CodecStandIn
@@ -31,6 +33,8 @@ namespace CodecStandIn
 
         private bool DirectoryCommand(Session s, string line)
         {
+            if (DirectoryQuery(s, line))
+                return true;
             switch (line.Trim())
             {
                 case "exportdirectory":
@@ -183,6 +187,171 @@ namespace CodecStandIn
             dir.Add(new XElement("entrytype", new XAttribute("type", "group"), new XAttribute("name", "SPEED_DIAL"),
                 new XAttribute("filename", "SPEED_DIAL.abk"), new XAttribute("uniqueid", "SPEED_DIAL.abk"), address));
             Save(dir);
+        }
+
+        /// <summary>
+        /// The global address book's devices: their group, then their fields as the codec lists
+        /// them (name, sys_label, sys_id, type, h323_num, h323_ext, h323_spd, sip_num, sip_spd,
+        /// phone_num).
+        /// </summary>
+        public List<KeyValuePair<string, string>> GlobalDevices = new List<KeyValuePair<string, string>>();
+
+        /// <summary>The global address book: one device a line, <c>"group" name:"..." sys_id:... ...</c>.</summary>
+        private void LoadData(string file)
+        {
+            foreach (string line in File.ReadAllLines(file))
+            {
+                Match m = Regex.Match(line, "^\"([^\"]*)\"\\s+(.*)$");
+                if (m.Success)
+                    GlobalDevices.Add(new KeyValuePair<string, string>(m.Groups[1].Value, m.Groups[2].Value));
+            }
+        }
+
+        private static string Field(string fields, string label)
+        {
+            Match m = Regex.Match(fields, "(^|\\s)" + label + ":(\"[^\"]*\"|\\S*)");
+            return m.Success ? m.Groups[2].Value.Trim('"') : "";
+        }
+
+        private static string AddressFields(Func<string, string> field)
+        {
+            return " h323_num:" + field("h323_num") + " h323_ext:" + field("h323_ext") + " h323_spd:" + field("h323_spd") +
+                " sip_num:" + field("sip_num") + " sip_spd:" + field("sip_spd") + " phone_num:" + field("phone_num");
+        }
+
+        private static string Names(XElement e)
+        {
+            return "name:\"" + (string)e.Attribute("name") + "\" sys_label:\"\" type:" + (e.Descendants("h323").Any() ? "video" : "phone") +
+                " sys_id:\"" + (string)e.Attribute("filename") + "\"";
+        }
+
+        /// <summary>One line per codec of an entry: its h323 address split at ';', or its phone number.</summary>
+        private static IEnumerable<string> Addresses(XElement e)
+        {
+            XElement h323 = e.Descendants("h323").FirstOrDefault();
+            string[] codecs = h323 != null ? ((string)h323.Attribute("address")).Split(';') : new[] { "" };
+            for (int i = 0; i < codecs.Length; i++)
+                yield return "\"" + (string)e.Attribute("name") + "\" codec:" + (i + 1) + " sys_label:\"\"" + AddressFields(label =>
+                    label == "h323_num" ? codecs[i] :
+                    label == "h323_ext" || label == "h323_spd" ? (string)h323?.Attribute(label == "h323_ext" ? "extension" : "speed") ?? "" :
+                    label == "phone_num" ? (string)e.Descendants("phone").Attributes("number").FirstOrDefault() ?? "" : "");
+        }
+
+        /// <summary>The entries of the speed-dial group, in its order.</summary>
+        private static IEnumerable<XElement> SpeedDialEntries(XElement dir)
+        {
+            XElement group = SpeedDialGroup(dir);
+            for (int i = 0; group != null; i++)
+            {
+                XAttribute name = group.Descendants("multisitename" + i).Attributes("site_name_" + i).FirstOrDefault();
+                if (name == null)
+                    yield break;
+                XElement e = Typed(dir, "entry").FirstOrDefault(x => (string)x.Attribute("name") == name.Value);
+                if (e != null)
+                    yield return e;
+            }
+        }
+
+        /// <summary>
+        /// Queries of the address book (the directory's entries; the help desk is the entry "Help
+        /// Desk"), the speed dials (the speed-dial group) and the global address book. Each reply
+        /// line starts with the command's words and a last line ends in "done".
+        /// </summary>
+        private bool DirectoryQuery(Session s, string line)
+        {
+            List<string> w = Regex.Matches(line, "\"[^\"]*\"|\\S+").Cast<Match>().Select(m => m.Value.Trim('"')).ToList();
+            string cmd = w[0].ToLower(), what = w.Count > 1 ? w[1] : "";
+            if (cmd != "addrbook" && cmd != "gaddrbook" && cmd != "speeddial")
+                return false;
+            XElement dir = Dir();
+            bool search = w.Count > 3 && w[2] == "search";
+            Func<string, bool> found = name => name.IndexOf(search ? w[3] : "", StringComparison.OrdinalIgnoreCase) >= 0;
+            if (cmd == "addrbook" && what == "helpdesk")
+            {
+                XElement help = Typed(dir, "entry").FirstOrDefault(e => (string)e.Attribute("name") == "Help Desk");
+                s.Line(help == null ? "helpdesk none" : "helpdesk \"" + (string)help.Descendants("phone").Attributes("number").FirstOrDefault() + "\"");
+            }
+            else if (cmd != "gaddrbook" && what == "names" && w.Count > 2)
+            {
+                string head = cmd == "addrbook" ? "addrbook names " + (search ? "search" : "all") : "speeddial names " + w[2];
+                IEnumerable<XElement> entries = cmd == "addrbook" ? Typed(dir, "entry").Where(e => found((string)e.Attribute("name")))
+                    : SpeedDialEntries(dir).Where(e => (e.Descendants("h323").Any() ? "video" : "phone") == w[2]);
+                foreach (XElement e in entries)
+                    s.Line(head + " " + Names(e));
+                s.Line(head + " done");
+            }
+            else if (cmd != "gaddrbook" && what == "address" && w.Count > 2)
+            {
+                foreach (XElement e in (cmd == "addrbook" ? Typed(dir, "entry") : SpeedDialEntries(dir)).Where(e => (string)e.Attribute("name") == w[2]))
+                    foreach (string a in Addresses(e))
+                        s.Line(cmd + " address " + a);
+                s.Line(cmd + " address \"" + w[2] + "\" done");
+            }
+            else if (what == "grouplist")
+            {
+                foreach (string g in GlobalDevices.Select(d => d.Key).Distinct())
+                    s.Line("gaddrbook grouplist group:\"" + g + "\"");
+                s.Line("gaddrbook grouplist done");
+            }
+            else if ((what == "group" || search) && w.Count > 2)
+            {
+                string head = search ? "gaddrbook names search" : "gaddrbook group \"" + w[2] + "\"";
+                foreach (KeyValuePair<string, string> d in GlobalDevices.Where(d => search ? found(Field(d.Value, "name")) : d.Key == w[2]))
+                    s.Line(head + " name:\"" + Field(d.Value, "name") + "\" sys_label:\"" + Field(d.Value, "sys_label") + "\" sys_id:" + Field(d.Value, "sys_id") + " type:" + Field(d.Value, "type"));
+                s.Line(head + " done");
+            }
+            else if (what == "address" && w.Count > 2)
+            {
+                foreach (KeyValuePair<string, string> d in GlobalDevices.Where(d => Field(d.Value, "sys_id") == w[2]).Take(1))
+                    s.Line("gaddrbook address \"" + Field(d.Value, "name") + "\" sys_id:" + w[2] + AddressFields(label => Field(d.Value, label)));
+                s.Line("gaddrbook address \"" + w[2] + "\" done");
+            }
+            else
+                s.Line("error: command not found");
+            return true;
+        }
+
+        /// <summary>The sites of the multisite conference by id.</summary>
+        public Dictionary<int, string> Sites = new Dictionary<int, string>();
+        private List<string> dialing;
+
+        /// <summary>
+        /// multisite dial begin / dial &lt;address&gt; / dial end, hangup and drop &lt;id&gt;; the
+        /// changes go to the sessions registered for multisitestatus.
+        /// </summary>
+        private void Multisite(string line, string[] w)
+        {
+            const string note = "notification:multisitestatus:";
+            string address = w.Length > 2 && w[1] == "dial" ? line.Substring(line.IndexOf(" dial ") + 6).Trim() : null;
+            if (address == "begin")
+                dialing = new List<string>();
+            else if (address == "end" || (address != null && dialing == null))
+            {
+                if (Sites.Count == 0)
+                    Broadcast("multisitestatus", note + "conference:created");
+                foreach (string a in address == "end" ? dialing : new List<string> { address })
+                {
+                    int id = nextCall++;
+                    Sites[id] = a;
+                    Broadcast("multisitestatus", note + "site:" + id + ":" + a + ":added");
+                    Broadcast("multisitestatus", note + "site:" + id + ":" + a + ":connected");
+                }
+                dialing = null;
+            }
+            else if (address != null)
+                dialing.Add(address);
+            else if (w.Length > 1 && w[1] == "hangup")
+            {
+                foreach (KeyValuePair<int, string> site in Sites)
+                    Broadcast("multisitestatus", note + "site:" + site.Key + ":" + site.Value + ":disconnected");
+                Sites.Clear();
+                Broadcast("multisitestatus", note + "conference:none");
+            }
+            else if (w.Length > 2 && w[1] == "drop" && int.TryParse(w[2], out int drop) && Sites.ContainsKey(drop))
+            {
+                Broadcast("multisitestatus", note + "site:" + drop + ":" + Sites[drop] + ":dropped");
+                Sites.Remove(drop);
+            }
         }
     }
 }

@@ -122,9 +122,5 @@ namespace CodecStandIn
             }
             return -1;
         }
-
-        private void LoadData(string file)
-        {
-        }
     }
 }

@@ -331,6 +331,9 @@ namespace CodecStandIn
                 case "camera":
                     Camera(s, line, w);
                     return;
+                case "multisite":
+                    Multisite(line, w);
+                    return;
             }
             if ((m = Regex.Match(line, "^(\\w+)( |$)")).Success && !Commands.Contains(m.Groups[1].Value))
                 s.Line("error: command not found");
