@@ -1067,31 +1067,31 @@ namespace SpeedDialDir
 			  		a1 = args[i++];
 			  		s--;
 			  }else if(arg.ToLower().Equals("-a2")&&s>0){
-			  		s--;
+			  		i++; s--;
 			  }else if(arg.ToLower().Equals("-a3")&&s>0){
-			  		s--;
+			  		i++; s--;
 			  }else if(arg.ToLower().Equals("-a4")&&s>0){
-			  		s--;
+			  		i++; s--;
 			  }else if(arg.ToLower().Equals("-p1")&&s>0){
 			  		p1 = args[i++];
 			  		s--;
 			  }else if(arg.ToLower().Equals("-p2")&&s>0){
-			  		s--;
+			  		i++; s--;
 			  }else if(arg.ToLower().Equals("-p3")&&s>0){
-			  		s--;
+			  		i++; s--;
 			  }else if(arg.ToLower().Equals("-p4")&&s>0){
-			  		s--;
+			  		i++; s--;
 			  }else if(arg.ToLower().Equals("-h1")&&s>0){
 			  		h1 = args[i++];
 			  		s--;
 			  }else if(arg.ToLower().Equals("-h2")&&s>0){
-			  		s--;
+			  		i++; s--;
 			  }else if(arg.ToLower().Equals("-h3")&&s>0){
-			  		s--;
+			  		i++; s--;
 			  }else if(arg.ToLower().Equals("-h4")&&s>0){
-			  		s--;
+			  		i++; s--;
 			  }else if(arg.ToLower().Equals("-o")&&s>0){
-			  		s--;
+			  		i++; s--;
 			  }else{
 			  	Console.WriteLine("Unrecognized parameter: " + arg);
 			  	ret = false;

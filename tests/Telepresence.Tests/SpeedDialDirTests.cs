@@ -117,10 +117,13 @@ namespace Telepresence.Tests
         }
 
         [Fact]
-        public void AddressCheckTakesZeroOctetsAndAPortButNotBadNumbers()
+        public void ArgumentsSkipOtherCodecsAndTheAddressCheckTakesZeroOctetsAndAPort()
         {
-            using (Form1 form = new Form1(new string[0]))
+            using (Form1 form = new Form1(new[] { "-a1", "127.0.0.1", "-a2", "127.0.0.2", "-p2", "x", "-p1", "pw", "-o", "out" }))
             {
+                Assert.Equal("127.0.0.1", ((TextBox)Ui.Field(form, "ipAddress")).Text);
+                Assert.Equal("pw", ((TextBox)Ui.Field(form, "tbpwd")).Text);
+                Assert.Equal("admin", ((TextBox)Ui.Field(form, "tbuser")).Text);
                 Func<string, bool> check = a => (bool)Ui.Call(form, "IpAddressCheck", a);
                 Assert.True(check("127.0.0.1"));
                 Assert.True(check("192.168.0.10:8080"));
