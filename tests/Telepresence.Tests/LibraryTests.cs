@@ -44,6 +44,8 @@ namespace Telepresence.Tests
             api.OnDisconnected += (s, e) => down = true;
             Connect("secret", "secret");
             Assert.True(api.isConnected);
+            // The link counts as up just before OnConnected is raised on the connect thread.
+            Assert.True(Util.WaitFor(() => sender != null, 5000));
             Assert.Same(api, sender);
             Assert.Equal(0x3102, api.getCodecVersion());
             api.disconnect();
