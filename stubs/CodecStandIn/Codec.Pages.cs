@@ -36,7 +36,7 @@ namespace CodecStandIn
                 case "a_sites.htm":
                     return Html("Sites", "<script>\r\nvar g_Sites = \"" + SpeedDialSites() + "\";\r\nvar searchParams = \"\";\r\n</script>");
                 case "a_updateselectedsites.cgi":
-                    SetSpeedDials(Form(body)["selectedsite"]);
+                    SetSpeedDials(System.Web.HttpUtility.ParseQueryString(Encoding.ASCII.GetString(body))["selectedsite"]);
                     return Html("a_sites.htm", "");
                 case "a_screensaver2.htm":
                     return Html("Screen saver - a_screensaver2.htm",
@@ -95,19 +95,6 @@ namespace CodecStandIn
                 start = end;
             }
             return parts;
-        }
-
-        /// <summary>The fields of a URL-encoded form body by their name.</summary>
-        private static Dictionary<string, string> Form(byte[] body)
-        {
-            Dictionary<string, string> fields = new Dictionary<string, string>();
-            foreach (string pair in Encoding.ASCII.GetString(body).Split('&'))
-            {
-                int eq = pair.IndexOf('=');
-                if (eq > 0)
-                    fields[pair.Substring(0, eq)] = Uri.UnescapeDataString(pair.Substring(eq + 1).Replace('+', ' '));
-            }
-            return fields;
         }
 
         private static int IndexOf(byte[] data, byte[] what, int from)
