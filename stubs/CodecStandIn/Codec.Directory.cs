@@ -151,19 +151,22 @@ namespace CodecStandIn
         /// </summary>
         private string SpeedDialSites()
         {
-            XElement group = SpeedDialGroup(Dir());
-            List<string> sites = new List<string>();
+            return string.Join("|", SpeedDials(Dir()).Select(site => site[1].EndsWith(".abk")
+                ? string.Join("/~>", site[0], "2", "null", "", site[1], "", site[0], "", "ou=local")
+                : string.Join("/~>", site[0], "5", "null", "", "", site[1], site[0], "", "ou=devices,ou=readimanager")));
+        }
+
+        /// <summary>The speed-dial group's sites in its order: name and unique id.</summary>
+        private static IEnumerable<string[]> SpeedDials(XElement dir)
+        {
+            XElement group = SpeedDialGroup(dir);
             for (int i = 0; group != null; i++)
             {
                 XAttribute name = group.Descendants("multisitename" + i).Attributes("site_name_" + i).FirstOrDefault();
                 if (name == null)
-                    break;
-                string file = (string)group.Descendants("multisiteuniqueid" + i).Attributes("unique_id_" + i).FirstOrDefault();
-                sites.Add(file.EndsWith(".abk")
-                    ? string.Join("/~>", name.Value, "2", "null", "", file, "", name.Value, "", "ou=local")
-                    : string.Join("/~>", name.Value, "5", "null", "", "", file, name.Value, "", "ou=devices,ou=readimanager"));
+                    yield break;
+                yield return new[] { name.Value, (string)group.Descendants("multisiteuniqueid" + i).Attributes("unique_id_" + i).FirstOrDefault() };
             }
-            return string.Join("|", sites);
         }
 
         /// <summary>The sites page's selection becomes the speed-dial group, in its order.</summary>
@@ -240,16 +243,7 @@ namespace CodecStandIn
         /// <summary>The entries of the speed-dial group, in its order.</summary>
         private static IEnumerable<XElement> SpeedDialEntries(XElement dir)
         {
-            XElement group = SpeedDialGroup(dir);
-            for (int i = 0; group != null; i++)
-            {
-                XAttribute name = group.Descendants("multisitename" + i).Attributes("site_name_" + i).FirstOrDefault();
-                if (name == null)
-                    yield break;
-                XElement e = Typed(dir, "entry").FirstOrDefault(x => (string)x.Attribute("name") == name.Value);
-                if (e != null)
-                    yield return e;
-            }
+            return SpeedDials(dir).Select(site => Typed(dir, "entry").FirstOrDefault(e => (string)e.Attribute("name") == site[0])).Where(e => e != null);
         }
 
         /// <summary>
