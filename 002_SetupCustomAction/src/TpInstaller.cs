@@ -50,9 +50,9 @@ namespace SetupCustomAction
 
                 foreach (string subFeatureKey in rkSubProductKey.GetSubKeyNames())
                 {
-                    // Ordinal, case-sensitive match on the braced product code, so the subkey name
-                    // must match its letter case exactly.
-                    if (subFeatureKey.Equals(productCode))
+                    // Registry key names compare without regard to letter case, as Windows does
+                    // (Mono's registry lists them in lower case).
+                    if (string.Equals(subFeatureKey, productCode, StringComparison.OrdinalIgnoreCase))
                     {
                         try
                         {

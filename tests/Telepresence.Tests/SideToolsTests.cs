@@ -62,9 +62,9 @@ namespace Telepresence.Tests
     }
 
     /// <summary>
-    /// The installer's host (the Windows installer) is not here: the tests do its part, an
-    /// InstallContext with instdir, then Install and Commit. The registry is Mono's file store
-    /// in a temporary folder (MONO_REGISTRY_PATH, set by the test command).
+    /// The installer's host (the Windows installer) is not here: the tests do its part, as the
+    /// README's example does: the Uninstall key that Windows always has, an InstallContext with
+    /// instdir, then Install and Commit. The registry is Mono's store in a temporary folder.
     /// </summary>
     public class TpInstallerTests
     {
@@ -72,33 +72,26 @@ namespace Telepresence.Tests
         const string Products = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Installer\\UserData\\S-1-5-18\\Products";
         const string OldCode = "{7983C132-24AC-4DD5-B6E2-B9921E012E4B}";
 
+        static TpInstallerTests()
+        {
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Util.TempDir());
+        }
+
         static Installer Host(string instdir)
         {
+            Registry.LocalMachine.CreateSubKey(Uninstall).Close();
             Installer i = new SetupCustomAction.TpInstaller();
             i.Context = new InstallContext(null, new[] { "instdir=" + instdir });
             return i;
         }
 
-        /// <summary>
-        /// Lists the old product in the Uninstall key. Windows keeps the letter case of key names
-        /// and the code compares it; Mono's file store lists folder names as they are but opens
-        /// keys lower-cased, so the key is laid down both ways before the registry is first read
-        /// (the upper-case folder by mkdir, which MONO_IOMAP does not fold).
-        /// </summary>
-        static TpInstallerTests()
-        {
-            string root = Util.TempDir();
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", root);
-            string key = Path.Combine(root, "LocalMachine", Uninstall.Replace('\\', '/').ToLower(), OldCode.ToLower());
-            Directory.CreateDirectory(key);
-            File.WriteAllText(Path.Combine(key, "values.xml"),
-                "<values><value name=\"DisplayName\" type=\"string\">Old Telepresence Tool</value></values>");
-            System.Diagnostics.Process.Start("mkdir", "\"" + Path.Combine(Path.GetDirectoryName(key), OldCode) + "\"").WaitForExit();
-        }
-
         [Fact]
-        public void InstallRefusesUnlessOldProductIsRegisteredForSystem()
+        public void InstallRefusesWhenTheOldProductIsListedButNotRegisteredForSystem()
         {
+            Host(Util.TempDir()).Install(new Hashtable());
+
+            using (RegistryKey k = Registry.LocalMachine.CreateSubKey(Uninstall + "\\" + OldCode))
+                k.SetValue("DisplayName", "Old Telepresence Tool");
             var e = Assert.Throws<InstallException>(() => Host(Util.TempDir()).Install(new Hashtable()));
             Assert.Contains("Setup is unable to remove \"Old Telepresence Tool\"", e.Message);
 
