@@ -267,9 +267,12 @@ namespace Dratavia.vertical
 
                 if (dirEntries != null)
                 {
-                    DirEntry entry = FindEntry(labelName);
+                    // The device whose address an entry's query waits for takes the reply; any
+                    // other reply is filed as below.
+                    DirDevice pending = FindPendingDevice(deviceSysId);
+                    DirEntry entry = pending == null ? FindEntry(labelName) : null;
 
-                    if (entry == null)
+                    if (entry == null && pending == null)
                     {
 
                         entry = new DirEntry(labelName);
@@ -290,10 +293,10 @@ namespace Dratavia.vertical
                         }
                     }
 
-                    if (entry != null)
+                    if (entry != null || pending != null)
                     {
 
-                        DirDevice dev = entry.FindDevice(labelName);
+                        DirDevice dev = pending != null ? pending : entry.FindDevice(labelName);
 
                         if (dev == null)
                         {
@@ -462,6 +465,27 @@ namespace Dratavia.vertical
             return entry;
         }
 
+        /// <summary>
+        /// The device with this sys_id whose address an entry's query (getEntryAddresses) waits
+        /// for, or null.
+        /// </summary>
+        protected DirDevice FindPendingDevice(string sys_id)
+        {
+            if (dirEntries != null)
+            {
+                foreach (DirEntry entry in dirEntries.Values)
+                {
+                    if (entry.PendingEntryAddressesQuery)
+                    {
+                        DirDevice device = entry.Devices.Find(delegate(DirDevice d) { return d.PendingAddressQuery && d.Sys_id == sys_id; });
+                        if (device != null)
+                            return device;
+                    }
+                }
+            }
+            return null;
+        }
+
         protected DirDevice FindDevice(string name)
         {
             Trace.WriteLine("DEBUG: (FindDevice) protected method");
@@ -607,11 +631,11 @@ namespace Dratavia.vertical
                 set
                 {
                     pendingEntryAddressesQuery = value;
-                    // This sets PendingAddressQuery to true on every device. The entry must
-                    // already hold a device list, or the loop throws.
+                    // Every device takes the entry's state. The entry must already hold a device
+                    // list, or the loop throws.
                     foreach (DirDevice device in devices)
                     {
-                        device.PendingAddressQuery = true;
+                        device.PendingAddressQuery = value;
                     }
 
                 }

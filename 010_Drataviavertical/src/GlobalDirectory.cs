@@ -438,6 +438,21 @@ namespace Dratavia.vertical
                 // queried.
                 OnDeviceAddressEvent(this, new deviceAddressEventArgs(dirEntries));
             }
+            // An entry's device is answered: the entry queries its next device or raises
+            // OnEntryAddressesEvent.
+            DirDevice answered = FindPendingDevice(addressLabels[2]);
+            if (answered != null)
+            {
+                answered.PendingAddressQuery = false;
+                foreach (DirEntry entry in dirEntries.Values)
+                {
+                    if (entry.Devices.Contains(answered))
+                    {
+                        CheckPendingEntryAddressesQuery((GlobalDirEntry)entry);
+                        break;
+                    }
+                }
+            }
         }
 
         private void CheckPendingEntryAddressesQuery(GlobalDirEntry entry)
@@ -452,7 +467,7 @@ namespace Dratavia.vertical
                     if (device.PendingAddressQuery)
                     {
                         pendingQuery = true;
-                        getDeviceAddress(device.DeviceName, device.Filter, device.H350BaseDN);
+                        getDeviceAddress(device.DeviceName, device.Sys_label, device.Sys_id);
                         break;
                     }
                 }

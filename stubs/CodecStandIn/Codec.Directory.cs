@@ -291,7 +291,7 @@ namespace CodecStandIn
             {
                 string head = search ? "gaddrbook names search" : "gaddrbook group \"" + w[2] + "\"";
                 foreach (KeyValuePair<string, string> d in GlobalDevices.Where(d => search ? found(Field(d.Value, "name")) : d.Key == w[2]))
-                    s.Line(head + " name:\"" + Field(d.Value, "name") + "\" sys_label:\"" + Field(d.Value, "sys_label") + "\" sys_id:" + Field(d.Value, "sys_id") + " type:" + Field(d.Value, "type"));
+                    s.Line(head + " name:\"" + Field(d.Value, "name") + (Field(d.Value, "sys_label") == "" ? "" : "\" sys_label:\"" + Field(d.Value, "sys_label")) + "\" sys_id:" + Field(d.Value, "sys_id") + " type:" + Field(d.Value, "type"));
                 s.Line(head + " done");
             }
             else if (what == "address" && w.Count > 2)

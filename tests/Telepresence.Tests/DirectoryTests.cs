@@ -113,8 +113,23 @@ namespace Telepresence.Tests
             var found = Await<GlobalDirectory.groupMembersSearchEventArgs>(f => global.OnGroupMembersSearchEvent += (s, e) => f(e), () => global.SearchGlobelDir("lab"));
             Assert.Equal(new[] { "Lab Room", "Lab Room" }, found.DirEntries.Select(e => e.EntryName));
 
-            var address = Await<GlobalDirectory.deviceAddressEventArgs>(f => global.OnDeviceAddressEvent += (s, e) => f(e), () => global.getEntryAddresses(found.DirEntries[1]));
+            var address = Await<GlobalDirectory.deviceAddressEventArgs>(f => global.OnDeviceAddressEvent += (s, e) => f(e), () => global.getDeviceAddress("Lab Room - RMX1", "RMX1", "rmx1"));
             Assert.Equal("10.2.0.2", address.DirEntries["rmx1"].Devices[0].Address.IPAddress);
+        }
+
+        [Fact]
+        public void AnEntrysAddressesAreQueriedDeviceByDeviceAndComeBackOnce()
+        {
+            var members = Await<GlobalDirectory.groupMembersEventArgs>(f => global.OnGroupMembersEvent += (s, e) => f(e), () => global.getGroupMembers("Labs"));
+            GlobalDirectory.GlobalDirEntry board = members.DirEntries.Single(e => e.EntryName == "Board Room");
+            int replies = 0, events = 0;
+            global.OnDeviceAddressEvent += (s, e) => replies++;
+            var done = Await<GlobalDirectory.entryAddressesEventArgs>(f => global.OnEntryAddressesEvent += (s, e) => { events++; f(e); }, () => global.getEntryAddresses(board));
+            System.Threading.Thread.Sleep(500);
+            Assert.Same(board, done.Entry);
+            Assert.Equal(new[] { 2, 1 }, new[] { replies, events });
+            Assert.Equal(new[] { "10.3.0.1", "10.3.0.2" }, Ips(board));
+            Assert.All(board.Devices, d => Assert.False(d.PendingAddressQuery));
         }
 
         [Fact]
