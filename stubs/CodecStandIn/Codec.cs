@@ -300,7 +300,10 @@ namespace CodecStandIn
                     }
                     return;
                 case "vcbutton":
-                    if (SendingContent && w.Length > 1 && w[1] == "stop")
+                    // "vcbutton play" starts content, as the room's laptop or remote does.
+                    if (!SendingContent && w.Length > 1 && w[1] == "play")
+                        StartContent();
+                    else if (SendingContent && w.Length > 1 && w[1] == "stop")
                     {
                         SendingContent = false;
                         Broadcast("content", "notification:content:near:2:content:stop");
