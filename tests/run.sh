@@ -11,7 +11,7 @@ fi
 export MONO_IOMAP=all
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 out=$(mktemp)
-mono "$runner" tests/Telepresence.Tests/bin/Debug/net48/Telepresence.Tests.dll -noshadow -noappdomain -parallel none "$@" | tee "$out"
+mono "$runner" tests/Telepresence.Tests/bin/Debug/net48/Telepresence.Tests.exe -noshadow -noappdomain -parallel none "$@" | tee "$out"
 rc=${PIPESTATUS[0]}
 [ -n "${xvfb:-}" ] && kill $xvfb
 sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\).*/\1 \2 \3/p' "$out" | tail -1 | { read t e f; echo "$((t-f)) passed, $((f+e)) failed"; }

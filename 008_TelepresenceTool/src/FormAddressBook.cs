@@ -66,6 +66,9 @@ namespace TelepresenceTool
 
             // Lets Delete remove the highlighted entry while the popup is open.
             abkMenuStrip.KeyDown += new KeyEventHandler(abkMenuStrip_KeyDown);
+            // The popup is disposed with the form; under Mono its constructor does not join it
+            // to the form's components.
+            components.Add(abkMenuStrip);
         }
 
         /// <summary>

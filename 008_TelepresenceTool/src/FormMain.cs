@@ -58,20 +58,20 @@ namespace TelepresenceTool
                 r.tbAddress.Name = "tbAddress" + i;
                 r.tbPassword.SetBounds(210, y, 90, 20);
                 r.tbPassword.Name = "tbPassword" + i;
-                r.lbStatus.SetBounds(305, y + 3, 170, 18);
+                r.lbStatus.SetBounds(305, y + 3, 300, 18);
                 r.lbStatus.Name = "lbStatus" + i;
                 // A window without camera buttons of its own selects cameras with these.
                 r.btnCamera = defaultCameraButtons[i] = new Button { Text = "Camera", Name = "btnCamera" + i };
-                r.btnCamera.SetBounds(480, y - 1, 70, 22);
+                r.btnCamera.SetBounds(610, y - 1, 70, 22);
                 Controls.AddRange(new Control[] { r.lbName, r.tbAddress, r.tbPassword, r.lbStatus });
             }
-            btnConnect.SetBounds(560, 120, 110, 26);
-            btnDisconnect.SetBounds(560, 150, 110, 26);
-            btnConfigure.SetBounds(560, 180, 110, 26);
+            btnConnect.SetBounds(690, 120, 110, 26);
+            btnDisconnect.SetBounds(690, 150, 110, 26);
+            btnConfigure.SetBounds(690, 180, 110, 26);
             btnConnect.Click += delegate { ConnectAll(); };
             btnDisconnect.Click += delegate { DisconnectAll(); };
             btnConfigure.Click += delegate { ConfigureAll(); };
-            btnAddressBook.SetBounds(560, 90, 110, 26);
+            btnAddressBook.SetBounds(690, 90, 110, 26);
             btnAddressBook.Click += delegate
             {
                 bool connected = false;
@@ -81,6 +81,7 @@ namespace TelepresenceTool
             };
             addressBook.Save += delegate { SaveSettings(); };
             addressBook.Open += new FormAddressBook.OpenEvent(addressBook_Open);
+            FormClosed += delegate { addressBook.Dispose(); };
             Controls.AddRange(new Control[] { btnConnect, btnDisconnect, btnConfigure, btnAddressBook });
 
             tpctrl.OnConnectionEvent += new TpController.ConnectionEvent(tpctrl_OnConnectionEvent);
@@ -94,6 +95,8 @@ namespace TelepresenceTool
             FormClosing += delegate
             {
                 abortConfig.Set();
+                // The window is going: the disconnect's events no longer reach it.
+                tpctrl.OnConnectionEvent -= new TpController.ConnectionEvent(tpctrl_OnConnectionEvent);
                 new Thread(() => tpctrl.Disconnect()) { IsBackground = true }.Start();
             };
         }
@@ -107,6 +110,22 @@ namespace TelepresenceTool
             btnConnect.Text = ConnectAllBtnText;
             btnDisconnect.Text = DisconnectAllBtnText;
             btnConfigure.Text = ConfigureAllBtnText;
+            // Pages scale their controls to the font, which can measure larger than the
+            // designer's: the pages and the tabs grow to hold them, and the window to hold the
+            // tabs, the codec rows and the buttons.
+            Size need = new Size(0, 0);
+            foreach (TabPage p in tabControl.TabPages)
+            {
+                foreach (Control page in p.Controls)
+                {
+                    foreach (Control c in page.Controls)
+                        page.Size = new Size(Math.Max(page.Width, c.Right), Math.Max(page.Height, c.Bottom));
+                    need = new Size(Math.Max(need.Width, page.Right), Math.Max(need.Height, page.Bottom));
+                }
+            }
+            if (tabControl.TabCount > 0)
+                tabControl.Size += new Size(Math.Max(0, need.Width - tabControl.TabPages[0].Width), Math.Max(0, need.Height - tabControl.TabPages[0].Height));
+            ClientSize = new Size(Math.Max(btnConnect.Right, tabControl.Right) + 12, ClientSize.Height);
             for (int i = 0; i < codecs.Length; i++)
             {
                 int codec = i;
@@ -219,7 +238,8 @@ namespace TelepresenceTool
                 tpctrl.SetAddr(codecs[i].tbAddress.Text.Trim(), i);
                 tpctrl.SetPassword(codecs[i].tbPassword.Text, i);
                 tpctrl.SetHttpPort(80, i);
-                ShowStatus(i, codecs[i].tbAddress.Text.Trim().Length > 0 ? "Connecting..." : "", null);
+                if (!tpctrl.GetIsConnected(i))
+                    ShowStatus(i, codecs[i].tbAddress.Text.Trim().Length > 0 ? "Connecting..." : "", null);
             }
             SaveSettings();
             tpctrl.Connect();
@@ -263,6 +283,10 @@ namespace TelepresenceTool
             }
             // Connect All also reaches codecs that are connected already; their refusal is no news.
             if (ev.num < 0 || ev.msg == "ConnectFailed" && tpctrl.GetIsConnected(ev.num))
+                return;
+            // A failed connect is followed by its disconnect; the row keeps the failure until the
+            // next connect.
+            if (ev.msg == "Disconnected" && codecs[ev.num].lbStatus.Text == "ConnectFailed")
                 return;
             ShowStatus(ev.num, ev.msg, null);
             if (codecs[ev.num].btnCamera != null)

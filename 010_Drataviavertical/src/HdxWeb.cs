@@ -35,11 +35,12 @@ namespace Dratavia.vertical
         }
 
         /// <summary>
-        /// Ends the session on the unit when the object is collected, if one was opened.
+        /// Ends the session on the unit when the object is collected, if one was opened; not while
+        /// the runtime shuts down, when the request can no longer complete.
         /// </summary>
         ~HdxWeb()
         {
-            if (cookieContainer != null)
+            if (cookieContainer != null && !Environment.HasShutdownStarted)
                 Logout();
         }
 

@@ -18,7 +18,7 @@ namespace Telepresence.Tests
         }
 
         /// <summary>Save As from the address book's menu, as the main window shows it.</summary>
-        static void SaveAs(FormMain f, string name)
+        internal static void SaveAs(FormMain f, string name)
         {
             Ui.Find<Button>(f, "btnAddressBook").PerformClick();
             FormAddressBook book = Book(f);

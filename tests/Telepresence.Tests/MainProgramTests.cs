@@ -14,11 +14,6 @@ namespace Telepresence.Tests
     {
         static readonly Type program = typeof(FormMain).Assembly.GetType("TelepresenceTool.Program");
 
-        static void Main()
-        {
-            program.GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-        }
-
         /// <summary>Creates a window as Program.showForm does, for a tpForms row.</summary>
         internal static FormMain Window(TpModel model, Monitor people, Monitor content)
         {
@@ -110,15 +105,16 @@ namespace Telepresence.Tests
                     f.Show();
                     SetCodecs(f, "127.0.0.1:" + a.ApiPort, "127.0.0.2:" + b.ApiPort);
                     Ui.Find<Button>(f, "btnConnect").PerformClick();
-                    string seen = "";
-                    Assert.True(Ui.Until(() => Status(f, 0).Contains("Left") && (seen += Status(f, 1)).EndsWith("Disconnected")), Status(f, 0) + "/" + seen);
-                    Assert.Contains("ConnectFailed", seen);
+                    Assert.True(Ui.Until(() => Status(f, 0).Contains("Left") && Status(f, 1) == "ConnectFailed"), Status(f, 0) + "/" + Status(f, 1));
+                    Ui.Pump(3000);
+                    Assert.Equal("ConnectFailed", Status(f, 1));
                     Assert.Contains("3.1.0.2", Status(f, 0));
                     Assert.True(((TabControl)Ui.Field(f, "tabControl")).Visible);
 
                     ((TextBox)Ui.Field(((FormMain.CodecRow[])Ui.Field(f, "codecs"))[1], "tbPassword")).Text = "pw";
                     Ui.Find<Button>(f, "btnConnect").PerformClick();
                     Assert.True(Ui.Until(() => Status(f, 1).Contains("Right")), Status(f, 1));
+                    Assert.Contains("Left", Status(f, 0));
 
                     Ui.Find<Button>(f, "btnDisconnect").PerformClick();
                     Assert.True(Ui.Until(() => Status(f, 0) == "Disconnected" && Status(f, 1) == "Disconnected"));
