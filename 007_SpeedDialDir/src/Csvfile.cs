@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace SpeedDialDir
@@ -90,8 +91,8 @@ namespace SpeedDialDir
         public string[] GenerateCsvStr(string systemModel)
         {
             SystemConfig_Parser.System_Config config = parser.sys_config;
-            System.Collections.Generic.List<string> rows = new System.Collections.Generic.List<string>();
-            System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+            List<string> rows = new List<string>();
+            List<string> names = new List<string>();
             columnFields = "Name,IP Address,IP Extension,IP Speed,Phone Number";
 
             for (int i = 1; i <= Convert.ToInt32(config.SpeedDialInfo.SpeedDialNum); i++)

@@ -30,13 +30,23 @@ namespace TelepresenceTool
 
         public event roomModelChangeEvent OnRoomModelChangedEvent;
 
-        public Label lbCalibStatus = new Label { Location = new Point(10, 8), Size = new Size(400, 20), Name = "lbCalibStatus" };
-        public ProgressBar calibrationProgressBar = new ProgressBar { Location = new Point(420, 8), Size = new Size(180, 16), Style = ProgressBarStyle.Marquee, MarqueeAnimationSpeed = 0, Name = "calibrationProgressBar" };
-        private ComboBox cbRoom = new ComboBox { Location = new Point(420, 32), Size = new Size(180, 21), DropDownStyle = ComboBoxStyle.DropDownList, Name = "cbRoom", Visible = false };
+        public Label lbCalibStatus = new Label();
+        public ProgressBar calibrationProgressBar = new ProgressBar();
+        private ComboBox cbRoom = new ComboBox();
         private bool loading;
 
         public CalibrationModel()
         {
+            lbCalibStatus.SetBounds(10, 8, 400, 20);
+            lbCalibStatus.Name = "lbCalibStatus";
+            calibrationProgressBar.SetBounds(420, 8, 180, 16);
+            calibrationProgressBar.Style = ProgressBarStyle.Marquee;
+            calibrationProgressBar.MarqueeAnimationSpeed = 0;
+            calibrationProgressBar.Name = "calibrationProgressBar";
+            cbRoom.SetBounds(420, 32, 180, 21);
+            cbRoom.DropDownStyle = ComboBoxStyle.DropDownList;
+            cbRoom.Name = "cbRoom";
+            cbRoom.Visible = false;
             Size = new Size(620, 330);
             Controls.AddRange(new Control[] { lbCalibStatus, calibrationProgressBar, cbRoom });
             cbRoom.SelectedIndexChanged += delegate
@@ -61,14 +71,6 @@ namespace TelepresenceTool
             }
             loading = false;
         }
-
-        /// <summary>
-        /// Picks a room variant, as the user does.
-        /// </summary>
-        public void SelectRoom(string roomModel)
-        {
-            cbRoom.SelectedItem = roomModel;
-        }
     }
 
     /// <summary>
@@ -80,12 +82,14 @@ namespace TelepresenceTool
         public event CalibrationModel.startCalibrationEvent OnStartCalibrateEvent;
         /// <summary>The seat buttons; seat n is seatList[n-1].</summary>
         public System.Collections.Generic.List<Button> seatList = new System.Collections.Generic.List<Button>();
-        protected Panel panel1 = new Panel { Location = new Point(0, 0), Size = new Size(600, 270), BackgroundImageLayout = ImageLayout.Stretch };
+        protected Panel panel1 = new Panel();
         private int seats;
 
         protected CalibrationLayout(int seats)
         {
             this.seats = seats;
+            panel1.SetBounds(0, 0, 600, 270);
+            panel1.BackgroundImageLayout = ImageLayout.Stretch;
             Location = new Point(10, 56);
             Size = new Size(600, 270);
             Controls.Add(panel1);
@@ -102,8 +106,11 @@ namespace TelepresenceTool
             for (int i = seatList.Count; i < seats; i++)
             {
                 string seat = (i + 1).ToString();
-                Button b = new Button { Text = seat, Name = "btnSeat" + seat, FlatStyle = FlatStyle.Flat, Size = new Size(60, 40) };
-                b.Location = new Point(20 + (i % perRow) * 95, 40 + (i / perRow) * 70);
+                Button b = new Button();
+                b.Text = seat;
+                b.Name = "btnSeat" + seat;
+                b.FlatStyle = FlatStyle.Flat;
+                b.SetBounds(20 + (i % perRow) * 95, 40 + (i / perRow) * 70, 60, 40);
                 b.FlatAppearance.BorderSize = 0;
                 b.Click += delegate
                 {

@@ -15,15 +15,26 @@ namespace TelepresenceTool
     {
         public const string SpeedDialFileName = "SpeedDial.xml";
 
-        private ListBox lbSpeedDial = new ListBox { Location = new Point(15, 15), Size = new Size(300, 220), Name = "lbSpeedDial" };
-        private ComboBox cbSpeed = new ComboBox { Location = new Point(330, 15), Size = new Size(100, 21), DropDownStyle = ComboBoxStyle.DropDownList, Name = "cbSpeed" };
-        private Button btnCall = new Button { Text = "Call", Location = new Point(330, 50), Size = new Size(100, 26), Name = "btnCall" };
-        private Button btnHangup = new Button { Text = "Hang up", Location = new Point(330, 85), Size = new Size(100, 26), Name = "btnHangup" };
+        private ListBox lbSpeedDial = new ListBox();
+        private ComboBox cbSpeed = new ComboBox();
+        private Button btnCall = new Button();
+        private Button btnHangup = new Button();
         private Label[] lbStatus = new Label[4];
         private TpController tpctrl;
 
         public CallsPage()
         {
+            lbSpeedDial.SetBounds(15, 15, 300, 220);
+            lbSpeedDial.Name = "lbSpeedDial";
+            cbSpeed.SetBounds(330, 15, 100, 21);
+            cbSpeed.DropDownStyle = ComboBoxStyle.DropDownList;
+            cbSpeed.Name = "cbSpeed";
+            btnCall.Text = "Call";
+            btnCall.SetBounds(330, 50, 100, 26);
+            btnCall.Name = "btnCall";
+            btnHangup.Text = "Hang up";
+            btnHangup.SetBounds(330, 85, 100, 26);
+            btnHangup.Name = "btnHangup";
             cbSpeed.Items.AddRange(new object[] { "512", "1024", "2048", "4096", "6144" });
             cbSpeed.SelectedItem = "4096";
             btnCall.Click += new EventHandler(btnCall_Click);
@@ -31,7 +42,9 @@ namespace TelepresenceTool
             Controls.AddRange(new Control[] { lbSpeedDial, cbSpeed, btnCall, btnHangup });
             for (int i = 0; i < lbStatus.Length; i++)
             {
-                lbStatus[i] = new Label { Location = new Point(450, 15 + 22 * i), Size = new Size(180, 20), Name = "lbStatus" + (i + 1) };
+                lbStatus[i] = new Label();
+                lbStatus[i].SetBounds(450, 15 + 22 * i, 180, 20);
+                lbStatus[i].Name = "lbStatus" + (i + 1);
                 Controls.Add(lbStatus[i]);
             }
         }

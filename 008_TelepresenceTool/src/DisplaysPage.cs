@@ -12,19 +12,36 @@ namespace TelepresenceTool
     public class DisplaysPage : TpPage
     {
         protected TpController tpctrl;
-        protected NumericUpDown udCodec = new NumericUpDown { Location = new Point(80, 15), Size = new Size(40, 20), Minimum = 1, Maximum = 4, Name = "udCodec" };
-        protected ComboBox cbScreen = new ComboBox { Location = new Point(80, 45), Size = new Size(120, 21), DropDownStyle = ComboBoxStyle.DropDownList, Name = "cbScreen" };
-        protected ComboBox cbCameras = new ComboBox { Location = new Point(80, 75), Size = new Size(120, 21), DropDownStyle = ComboBoxStyle.DropDownList, Name = "cbCameras" };
-        protected ComboBox cbVideoOut = new ComboBox { Location = new Point(80, 105), Size = new Size(120, 21), DropDownStyle = ComboBoxStyle.DropDownList, Name = "cbVideoOut" };
-        protected Label lbDvi = new Label { Location = new Point(80, 135), Size = new Size(200, 20), Name = "lbDvi" };
-        protected Button btnStopContent = new Button { Text = "Stop content", Location = new Point(80, 165), Size = new Size(120, 26), Name = "btnStopContent" };
+        protected NumericUpDown udCodec = new NumericUpDown();
+        protected ComboBox cbScreen = new ComboBox();
+        protected ComboBox cbCameras = new ComboBox();
+        protected ComboBox cbVideoOut = new ComboBox();
+        protected Label lbDvi = new Label();
+        protected Button btnStopContent = new Button();
         private bool loading;
 
         public DisplaysPage()
         {
             string[] labels = { "Codec", "Screen", "Cameras", "Video out", "DVI" };
             for (int i = 0; i < labels.Length; i++)
-                Controls.Add(new Label { Text = labels[i], Location = new Point(15, 18 + 30 * i), AutoSize = true });
+                AddLabel(labels[i], 15, 18 + 30 * i);
+            udCodec.SetBounds(80, 15, 40, 20);
+            udCodec.Minimum = 1;
+            udCodec.Maximum = 4;
+            udCodec.Name = "udCodec";
+            ComboBox[] lists = { cbScreen, cbCameras, cbVideoOut };
+            string[] names = { "cbScreen", "cbCameras", "cbVideoOut" };
+            for (int i = 0; i < lists.Length; i++)
+            {
+                lists[i].SetBounds(80, 45 + 30 * i, 120, 21);
+                lists[i].DropDownStyle = ComboBoxStyle.DropDownList;
+                lists[i].Name = names[i];
+            }
+            lbDvi.SetBounds(80, 135, 200, 20);
+            lbDvi.Name = "lbDvi";
+            btnStopContent.Text = "Stop content";
+            btnStopContent.SetBounds(80, 165, 120, 26);
+            btnStopContent.Name = "btnStopContent";
             foreach (VsxApi.vsxScreen s in new[] { VsxApi.vsxScreen.vsMain, VsxApi.vsxScreen.vsTpMain, VsxApi.vsxScreen.vsBlank, VsxApi.vsxScreen.vsBlack,
                 VsxApi.vsxScreen.vs6Button, VsxApi.vsxScreen.vs9Button, VsxApi.vsxScreen.vs12Button, VsxApi.vsxScreen.vsConnect, VsxApi.vsxScreen.vsRecents })
                 cbScreen.Items.Add(s);

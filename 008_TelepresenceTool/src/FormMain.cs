@@ -18,7 +18,7 @@ namespace TelepresenceTool
         {
             public Button btnCamera;
             public TextBox tbAddress = new TextBox();
-            public TextBox tbPassword = new TextBox { PasswordChar = '*' };
+            public TextBox tbPassword = new TextBox();
             public Label lbStatus = new Label();
             public Label lbName = new Label();
         }
@@ -36,10 +36,10 @@ namespace TelepresenceTool
         protected string ConfigureAllBtnText = "Configure All";
 
         protected TpController tpctrl = new TpController();
-        private Button btnConnect = new Button { Name = "btnConnect" };
-        private Button btnDisconnect = new Button { Name = "btnDisconnect" };
-        private Button btnConfigure = new Button { Name = "btnConfigure" };
-        private Button btnAddressBook = new Button { Name = "btnAddressBook", Text = "Address Book..." };
+        private Button btnConnect = new Button();
+        private Button btnDisconnect = new Button();
+        private Button btnConfigure = new Button();
+        private Button btnAddressBook = new Button();
         protected FormAddressBook addressBook = new FormAddressBook();
         private List<TabPage> allPages = new List<TabPage>();
         private ToolTip toolTip = new ToolTip();
@@ -57,14 +57,22 @@ namespace TelepresenceTool
                 r.tbAddress.SetBounds(75, y, 130, 20);
                 r.tbAddress.Name = "tbAddress" + i;
                 r.tbPassword.SetBounds(210, y, 90, 20);
+                r.tbPassword.PasswordChar = '*';
                 r.tbPassword.Name = "tbPassword" + i;
                 r.lbStatus.SetBounds(305, y + 3, 300, 18);
                 r.lbStatus.Name = "lbStatus" + i;
                 // A window without camera buttons of its own selects cameras with these.
-                r.btnCamera = defaultCameraButtons[i] = new Button { Text = "Camera", Name = "btnCamera" + i };
+                r.btnCamera = defaultCameraButtons[i] = new Button();
+                r.btnCamera.Text = "Camera";
+                r.btnCamera.Name = "btnCamera" + i;
                 r.btnCamera.SetBounds(610, y - 1, 70, 22);
                 Controls.AddRange(new Control[] { r.lbName, r.tbAddress, r.tbPassword, r.lbStatus });
             }
+            btnConnect.Name = "btnConnect";
+            btnDisconnect.Name = "btnDisconnect";
+            btnConfigure.Name = "btnConfigure";
+            btnAddressBook.Name = "btnAddressBook";
+            btnAddressBook.Text = "Address Book...";
             btnConnect.SetBounds(690, 120, 110, 26);
             btnDisconnect.SetBounds(690, 150, 110, 26);
             btnConfigure.SetBounds(690, 180, 110, 26);
@@ -97,8 +105,18 @@ namespace TelepresenceTool
                 abortConfig.Set();
                 // The window is going: the disconnect's events no longer reach it.
                 tpctrl.OnConnectionEvent -= new TpController.ConnectionEvent(tpctrl_OnConnectionEvent);
-                new Thread(() => tpctrl.Disconnect()) { IsBackground = true }.Start();
+                StartDisconnect();
             };
+        }
+
+        /// <summary>
+        /// Disconnects the codecs on a thread of its own: each takes a while to let go.
+        /// </summary>
+        private void StartDisconnect()
+        {
+            Thread t = new Thread(new ThreadStart(tpctrl.Disconnect));
+            t.IsBackground = true;
+            t.Start();
         }
 
         /// <summary>
@@ -182,12 +200,10 @@ namespace TelepresenceTool
             s.content = Content;
             s.addresses = new string[n];
             s.passwords = new string[n];
-            s.httpPorts = new int[n];
             for (int i = 0; i < n; i++)
             {
                 s.addresses[i] = codecs[i].tbAddress.Text.Trim();
                 s.passwords[i] = codecs[i].tbPassword.Text;
-                s.httpPorts[i] = 80;
             }
             return s;
         }
@@ -250,7 +266,7 @@ namespace TelepresenceTool
             abortConfig.Set();
             showTabPages(false);
             showShortForm();
-            new Thread(() => tpctrl.Disconnect()) { IsBackground = true }.Start();
+            StartDisconnect();
         }
 
         protected void ConfigureAll()
@@ -264,11 +280,13 @@ namespace TelepresenceTool
                 int codec = i;
                 string script = string.Format(SetupFileFormat, n, "00", codec + 1);
                 ShowStatus(codec, "Configuring...", null);
-                new Thread(() =>
+                Thread t = new Thread(delegate()
                 {
                     string result = tpctrl.Config(codec, script, abortConfig);
                     ShowStatus(codec, "Configured: " + result, null);
-                }) { IsBackground = true }.Start();
+                });
+                t.IsBackground = true;
+                t.Start();
             }
         }
 
@@ -308,7 +326,7 @@ namespace TelepresenceTool
                 return;
             if (InvokeRequired)
             {
-                BeginInvoke(new Action(() => ShowStatus(num, state, info)));
+                BeginInvoke(new MethodInvoker(delegate { ShowStatus(num, state, info); }));
                 return;
             }
             Label l = codecs[num].lbStatus;

@@ -9,7 +9,8 @@ namespace TelepresenceTool {
 			foreach (TabPage p in tabControl.TabPages)
 				foreach (Control c in p.Controls)
 					if (c is PresetsPageTpx100) {
-						PresetsPageOtx100 otx = new PresetsPageOtx100 { Location = c.Location, Size = c.Size };
+						PresetsPageOtx100 otx = new PresetsPageOtx100();
+						otx.Bounds = c.Bounds;
 						p.Controls.Remove(c);
 						p.Controls.Add(otx);
 						return;

@@ -14,11 +14,16 @@ namespace TelepresenceTool
         private PanasonicCamera camera;
         private bool updateInProgress;
         private NumericUpDown udGain = Ud("udGain", 0), udRGain = Ud("udRGain", 1), udBGain = Ud("udBGain", 2), udDtl = Ud("udDtl", 3), udFineGain = Ud("udFineGain", 4);
-        private Label lbVersion = new Label { Location = new Point(300, 70), Size = new Size(200, 20), Name = "lbVersion" };
+        private Label lbVersion = new Label();
 
         private static NumericUpDown Ud(string name, int row)
         {
-            return new NumericUpDown { Name = name, Location = new Point(120, 70 + 30 * row), Size = new Size(60, 20), Minimum = -128, Maximum = 127 };
+            NumericUpDown ud = new NumericUpDown();
+            ud.Name = name;
+            ud.SetBounds(120, 70 + 30 * row, 60, 20);
+            ud.Minimum = -128;
+            ud.Maximum = 127;
+            return ud;
         }
 
         public PanasonicCamerasPage()
@@ -27,11 +32,13 @@ namespace TelepresenceTool
             NumericUpDown[] uds = { udGain, udRGain, udBGain, udDtl, udFineGain };
             for (int i = 0; i < uds.Length; i++)
             {
-                Controls.Add(new Label { Text = labels[i], Location = new Point(15, 72 + 30 * i), AutoSize = true });
+                AddLabel(labels[i], 15, 72 + 30 * i);
                 NumericUpDown ud = uds[i];
                 ud.ValueChanged += delegate { if (!updateInProgress) startUdCtrlTimer(ud); };
                 Controls.Add(ud);
             }
+            lbVersion.SetBounds(300, 70, 200, 20);
+            lbVersion.Name = "lbVersion";
             Controls.Add(lbVersion);
             maxCodecs = 4;
             PostInitComponent();

@@ -54,13 +54,13 @@ namespace TelepresenceTool
             }
 
             int x = 15;
-            Controls.Add(new Label { Text = "Codec", Location = new Point(x, 12), AutoSize = true });
+            AddLabel("Codec", x, 12);
             udCodec.Location = new Point(x + 45, 10);
             udCodec.Size = new Size(40, 20);
             udCodec.Minimum = 1;
             udCodec.Maximum = 4;
             Controls.Add(udCodec);
-            Controls.Add(new Label { Text = "Camera", Location = new Point(x, 42), AutoSize = true });
+            AddLabel("Camera", x, 42);
             udCamera.Location = new Point(x + 45, 40);
             udCamera.Size = new Size(40, 20);
             udCamera.Minimum = 1;
@@ -83,7 +83,10 @@ namespace TelepresenceTool
 
         private void AddPtzButton(string text, int x, int y, int p, int t, int z)
         {
-            Button b = new Button { Text = text, Location = new Point(x, y), Size = new Size(60, 26), Name = "btnPtz" + text.Replace(" ", "") };
+            Button b = new Button();
+            b.Text = text;
+            b.SetBounds(x, y, 60, 26);
+            b.Name = "btnPtz" + text.Replace(" ", "");
             b.MouseDown += delegate { PtzPress(p, t, z); };
             b.MouseUp += delegate { PtzRelease(); };
             Controls.Add(b);

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace TelepresenceTool
@@ -10,6 +11,18 @@ namespace TelepresenceTool
     {
         public virtual void Initialize(TpController tp, TpModel model)
         {
+        }
+
+        /// <summary>
+        /// Adds a label of its text's size at x, y.
+        /// </summary>
+        protected void AddLabel(string text, int x, int y)
+        {
+            Label label = new Label();
+            label.Text = text;
+            label.Location = new Point(x, y);
+            label.AutoSize = true;
+            Controls.Add(label);
         }
     }
 }

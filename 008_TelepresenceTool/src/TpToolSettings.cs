@@ -18,7 +18,6 @@ namespace TelepresenceTool
         public Monitor content;
         public string[] addresses = new string[0];
         public string[] passwords = new string[0];
-        public int[] httpPorts = new int[0];
 
         public static string DefaultPath
         {

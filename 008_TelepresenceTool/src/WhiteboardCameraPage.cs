@@ -12,28 +12,43 @@ namespace TelepresenceTool
     public class WhiteboardCameraPage : TpPage
     {
         private TpController tpctrl;
-        private ComboBox cbCamera = new ComboBox { Location = new Point(100, 15), Size = new Size(160, 21), DropDownStyle = ComboBoxStyle.DropDownList, Name = "cbCamera" };
-        private NumericUpDown udPreset = new NumericUpDown { Location = new Point(100, 50), Size = new Size(50, 20), Minimum = 0, Maximum = 99, Name = "udPreset" };
+        private ComboBox cbCamera = new ComboBox();
+        private NumericUpDown udPreset = new NumericUpDown();
 
         public WhiteboardCameraPage()
         {
-            Controls.Add(new Label { Text = "Camera", Location = new Point(15, 18), AutoSize = true });
-            Controls.Add(new Label { Text = "Preset", Location = new Point(15, 52), AutoSize = true });
+            AddLabel("Camera", 15, 18);
+            AddLabel("Preset", 15, 52);
+            cbCamera.SetBounds(100, 15, 160, 21);
+            cbCamera.DropDownStyle = ComboBoxStyle.DropDownList;
+            cbCamera.Name = "cbCamera";
+            udPreset.SetBounds(100, 50, 50, 20);
+            udPreset.Minimum = 0;
+            udPreset.Maximum = 99;
+            udPreset.Name = "udPreset";
             cbCamera.SelectedIndexChanged += delegate { if (tpctrl != null) tpctrl.SelectNearCamera(0, (int)cbCamera.SelectedItem); };
-            Button set = new Button { Text = "Set", Location = new Point(160, 48), Size = new Size(60, 24), Name = "btnSet" };
+            Button set = new Button();
+            set.Text = "Set";
+            set.SetBounds(160, 48, 60, 24);
+            set.Name = "btnSet";
             set.Click += delegate
             {
                 Camera cam = tpctrl == null ? null : tpctrl.GetCamera(0);
                 if (cam != null) cam.ContentPresetSet((int)udPreset.Value);
             };
-            Button go = new Button { Text = "Go", Location = new Point(225, 48), Size = new Size(60, 24), Name = "btnGo" };
+            Button go = new Button();
+            go.Text = "Go";
+            go.SetBounds(225, 48, 60, 24);
+            go.Name = "btnGo";
             go.Click += delegate { if (tpctrl != null) tpctrl.CamPresetGo(0, (int)udPreset.Value); };
             Controls.AddRange(new Control[] { cbCamera, udPreset, set, go });
             int i = 0;
             foreach (int[] d in new[] { new[] { -1, 0, 0 }, new[] { 1, 0, 0 }, new[] { 0, 1, 0 }, new[] { 0, -1, 0 }, new[] { 0, 0, 1 }, new[] { 0, 0, -1 } })
             {
                 int[] dir = d;
-                Button b = new Button { Text = new[] { "Left", "Right", "Up", "Down", "Zoom +", "Zoom -" }[i], Location = new Point(15 + 65 * i++, 90), Size = new Size(60, 26) };
+                Button b = new Button();
+                b.Text = new[] { "Left", "Right", "Up", "Down", "Zoom +", "Zoom -" }[i];
+                b.SetBounds(15 + 65 * i++, 90, 60, 26);
                 b.MouseDown += delegate { if (tpctrl != null) tpctrl.CamPtzMove(0, dir[0], dir[1], dir[2]); };
                 b.MouseUp += delegate { if (tpctrl != null) tpctrl.CamPtzStop(0); };
                 Controls.Add(b);

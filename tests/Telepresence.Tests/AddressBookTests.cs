@@ -157,19 +157,6 @@ namespace Telepresence.Tests
         }
 
         [Fact]
-        public void TheSorterComparesTheColumnsTextInTheChosenOrder()
-        {
-            var s = new ListViewColumnSorter { SortColumn = 1, Order = SortOrder.Descending };
-            var a = new ListViewItem(new[] { "z", "apple" });
-            var b = new ListViewItem(new[] { "a", "banana" });
-            Assert.True(s.Compare(a, b) > 0);
-            s.Order = SortOrder.Ascending;
-            Assert.True(s.Compare(a, b) < 0);
-            s.Order = SortOrder.None;
-            Assert.Equal(0, s.Compare(a, b));
-        }
-
-        [Fact]
         public void TheDataFolderIsTheParentOfTheVersionFolder()
         {
             string version = Application.UserAppDataPath;

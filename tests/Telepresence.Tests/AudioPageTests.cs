@@ -70,7 +70,7 @@ namespace Telepresence.Tests
             Assert.True(Ui.Until(() => Status() == "Successfully calibrated seat 2."), Status());
             Assert.Contains("pbox rpe CeilingMic_TIP Calib 1 1", codec.DebugLog);
 
-            Model().SelectRoom("RPX408");
+            ((ComboBox)Ui.Field(Model(), "cbRoom")).SelectedItem = "RPX408";
             Assert.Equal(8, Layout().seatList.Count);
             Layout().seatList[2].PerformClick();
             Assert.True(Ui.Until(() => Status() == "Successfully calibrated seat 3."), Status());

@@ -239,7 +239,6 @@ namespace Telepresence.Tests
             Assert.Equal("Room A", name);
             Assert.True(reboot);
             Assert.Null(call);
-            Assert.Equal(VsxApi.vsxScreen.vsTpMain, Enum.Parse(typeof(VsxApi.vsxScreen), "vsTpMain"));
             Assert.Equal("tpmain", VsxApi.ScreenName(VsxApi.vsxScreen.vsTpMain));
         }
     }

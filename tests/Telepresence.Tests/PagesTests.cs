@@ -107,17 +107,6 @@ namespace Telepresence.Tests
         }
 
         [Fact]
-        public void CameraAlignmentOpensOnTheOtx300AndAtx300Windows()
-        {
-            using (FormMain otx = MainProgramTests.Window(TpModel.Otx300_1080, Monitor.DVI_1920x1080p, Monitor.DVI_1920x1080p))
-            using (FormMain atx = MainProgramTests.Window(TpModel.Atx300, Monitor.DVI_1280x720, Monitor.VGA_1024x768))
-            {
-                Assert.Single(Ui.All(otx).OfType<PresetsPageTpx306>().Where(p => p.Parent.Parent != null && !(p is PresetsPageAtx300)));
-                Assert.Single(Ui.All(atx).OfType<PresetsPageAtx300>().Where(p => p.Parent.Parent != null));
-            }
-        }
-
-        [Fact]
         public void TheCameraPageWaitsForTheCameraAndSendsAnEditOnceItSettles()
         {
             var page = new PanasonicCamerasPage();

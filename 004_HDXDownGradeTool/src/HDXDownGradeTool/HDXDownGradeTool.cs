@@ -93,9 +93,8 @@ namespace HDXDownGradeTool
 
         /// <summary>
         /// Steps run in this order, each only if all earlier steps raised no exception and the
-        /// connection was made. Progress
-        /// goes 20, 40, 60, 80, and completion sets 100. A null process leaves downgradeSuccess
-        /// false, so the run is reported as failed.
+        /// connection was made. Progress goes 20, 40, 60, 80, and completion sets 100. A null
+        /// process leaves downgradeSuccess false, so the run is reported as failed.
         /// </summary>
         private void scheduledWork(Dratavia.vertical.IHDXDirectoryProcess hdxDirProcess)
         {
