@@ -22,6 +22,9 @@ namespace Telepresence.Tests
             CodecStandIn.Codec codec = Util.Codec("127.0.0.8", 0, "--http", "80");
             FormMain f = MainProgramTests.Window(TpModel.Rpx200_1050, Monitor.DVI_1400x1050, Monitor.VGA_1024x768);
             TabControl tabs = (TabControl)Ui.Field(f, "tabControl");
+            string abk = System.IO.Path.Combine(Dratavia.vertical.log.getUserDataPath(), "abk");
+            if (System.IO.Directory.Exists(abk))
+                System.IO.Directory.Delete(abk, true);
             Ui.Run(() => Application.Run(f),
                 () =>
                 {
@@ -30,7 +33,7 @@ namespace Telepresence.Tests
                     return true;
                 },
                 () => tabs.Visible,
-                () => { AddressBookTests.SaveAs(f, "Exit " + System.Guid.NewGuid()); return true; },
+                () => { AddressBookTests.SaveAs(f, "Exit"); return true; },
                 () => { tabs.SelectedTab = (TabPage)((Control)Ui.Field(f, "audioPage")).Parent; return true; },
                 () => { lock (codec.WebLog) return codec.WebLog.Contains("GET a_syssettings.htm"); });
         }
