@@ -32,8 +32,8 @@ namespace Telepresence.Tests
             return File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(HdxDowngradeTests).Assembly.Location), "data", name));
         }
 
-        /// <summary>Types the address and password and presses Downgrade; returns the log and the caption of the message shown.</summary>
-        static string[] Downgrade(string address, string password)
+        /// <summary>Types the address and password and presses Downgrade (again while the run goes on when clickAgain); returns the log and the caption of the message shown.</summary>
+        static string[] Downgrade(string address, string password, bool clickAgain = false)
         {
             string log = null, message = null;
             using (var tool = new HDXDownGradeTool.HDXDownGradeTool())
@@ -46,6 +46,11 @@ namespace Telepresence.Tests
                         ((TextBox)Ui.Field(tool, "tbPassword")).Text = password;
                         // Clicked after this step returns: a refused address opens its message at once.
                         tool.BeginInvoke(new Action(((Button)Ui.Field(tool, "btDownGrade")).PerformClick));
+                        return true;
+                    },
+                    () =>
+                    {
+                        if (clickAgain) ((Button)Ui.Field(tool, "btDownGrade")).PerformClick();
                         return true;
                     },
                     () =>
@@ -68,7 +73,8 @@ namespace Telepresence.Tests
         [Fact]
         public void DowngradeSplitsMultiAddressEntriesAndTheGroupListsThemInOrder()
         {
-            string[] r = Downgrade("127.0.0.1", "pw");
+            // The second click comes while the run goes on: it starts nothing.
+            string[] r = Downgrade("127.0.0.1", "pw", true);
             Assert.Contains("HDXDownGradeTool Downgrade Task Accomplished.", r[0]);
             Assert.Equal("Entries Downgraded", r[1]);
             XElement dir = XElement.Parse(codec.DirectoryXml);
@@ -77,6 +83,7 @@ namespace Telepresence.Tests
             string[] sites = group.Descendants().SelectMany(e => e.Attributes()).Where(a => a.Name.LocalName.StartsWith("site_name_")).Select(a => a.Value).ToArray();
             Assert.Equal(new[] { "Room A1", "Room A2", "Lab1", "Lab2", "Lab3", "Desk" }, sites);
             Assert.Equal(1, codec.Log.Count(l => l == "importcomplete"));
+            Assert.Equal(1, codec.Log.Count(l => l == "exportdirectory"));
         }
 
         [Fact]

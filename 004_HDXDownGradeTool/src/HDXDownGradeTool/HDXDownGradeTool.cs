@@ -46,8 +46,9 @@ namespace HDXDownGradeTool
             downgradeSuccess = false;
 
             if ((ADDRESS != null) && IsValidIP(ADDRESS)) {
-                // RunWorkerAsync throws InvalidOperationException if the worker is still busy from
-                // an earlier click.
+                // The button stays disabled until the run completes, so a second click cannot
+                // start the busy worker again.
+                btDownGrade.Enabled = false;
                 backgroundWorker1.RunWorkerAsync();
             }
             else {
@@ -75,6 +76,7 @@ namespace HDXDownGradeTool
         // or has raised an exception.
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            btDownGrade.Enabled = true;
             if (downgradeSuccess)
             {
                 downGradeprogressBar.Value = 100;
@@ -93,7 +95,8 @@ namespace HDXDownGradeTool
 
         /// <summary>
         /// Steps run in this order, each only if all earlier steps raised no exception and the
-        /// connection was made. Progress goes 20, 40, 60, 80, and completion sets 100. A null
+        /// connection was made; a failed downgrade step still disconnects. Progress goes 20, 40,
+        /// 60, 80, and completion sets 100. A null
         /// process leaves downgradeSuccess false, so the run is reported as failed.
         /// </summary>
         private void scheduledWork(Dratavia.vertical.IHDXDirectoryProcess hdxDirProcess)
@@ -138,6 +141,7 @@ namespace HDXDownGradeTool
                     }
                     catch (Exception) {
                         okToProceed = false;
+                        hdxDirProcess.disconnectToHDX();
                         MessageBox.Show("Error downgrading HDX directory.", "Downgrade Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
                 }

@@ -265,10 +265,7 @@ namespace Dratavia.vertical
                                                 }
                                                 break;
                                             case addrTypeEMAIL:
-                                                if (singleEntry != null)
-                                                {
-                                                    singleEntry.EMAILADDRESS = reader.Value;
-                                                }
+                                                // An email address has no speed field.
                                                 break;
                                         }
                                     }
@@ -470,7 +467,9 @@ namespace Dratavia.vertical
             }
             catch (System.Xml.XmlException)
             {
+                // A broken export fails the run, so a partial directory is never imported.
                 logMessage("HDXDirectory XML Parsing exception.");
+                throw;
             }
         }
 
