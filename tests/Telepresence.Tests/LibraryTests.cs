@@ -87,6 +87,28 @@ namespace Telepresence.Tests
         }
 
         [Fact]
+        public void SetupScriptIfTakesEveryConditionAndAWaitEndsAtItsDeadline()
+        {
+            Connect();
+            ApiScript script = new ApiScript(api);
+            script.WaitTimeout = 1000;
+            List<string> said = new List<string>();
+            script.OnStatusEvent += (s, e) => said.Add(e.Status);
+            // The third condition fails, so the ELSE branch runs; mixed operators are refused.
+            Assert.Equal(0, script.DoCommandResponse("IF#echo a#a#AND#echo b#b#AND#echo c#x#THEN#ECHO#all#ELSE#ECHO#not all"));
+            Assert.Equal(new[] { "not all" }, said);
+            Assert.Equal(1, script.DoCommandResponse("IF#echo a#a#AND#echo b#b#OR#echo c#c#THEN#ECHO#mixed"));
+
+            // Other messages keep arriving past the deadline (for 8 s): the wait still ends at it.
+            Thread other = new Thread(() => { for (int i = 0; i < 40; i++) { api.SendAPICommand("echo other"); Thread.Sleep(200); } });
+            other.Start();
+            System.Diagnostics.Stopwatch w = System.Diagnostics.Stopwatch.StartNew();
+            Assert.Equal(1, script.DoCommandResponse("echo a#never"));
+            Assert.True(w.ElapsedMilliseconds < 4000, w.ElapsedMilliseconds + " ms");
+            other.Join();
+        }
+
+        [Fact]
         public void ReadsAndWritesSystemSettings()
         {
             Connect();

@@ -437,6 +437,11 @@ namespace RpxSnapshot
             {
                 Console.WriteLine("Error: " + ex.Message);
             }
+            finally
+            {
+                if (gcomposite != null)
+                    gcomposite.Dispose();
+            }
         }
     }
 }

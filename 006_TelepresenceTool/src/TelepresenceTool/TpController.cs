@@ -244,16 +244,16 @@ namespace TelepresenceTool
 		// Connection events & handlers
 		private void a_OnDisconnected(object sender, Dratavia.vertical.ConnectionManager.cmEventArgs ev)
 		{
-			if ( OnConnectionEvent != null ) {
-                // The camera cache and saved blank screen are reset only when someone listens to
-                // connection events, so with no subscriber they survive a disconnect.
-                int num = whichApi((VsxApi)sender);
-                if (-1 != num) {
+            // The camera cache and saved blank screen are reset whether or not someone listens to
+            // connection events.
+            int num = whichApi((VsxApi)sender);
+            if (-1 != num) {
+                if ( OnConnectionEvent != null ) {
                     OnConnectionEvent(this, new ConnectionEventArgs( "Disconnected", num ));
-					camera[num] = null;
-                    blankScreen[num] = VsxApi.vsxScreen.vsNone;
                 }
-			}
+                camera[num] = null;
+                blankScreen[num] = VsxApi.vsxScreen.vsNone;
+            }
 		}
 
 		private void a_OnConnectFailed(object sender, Dratavia.vertical.ConnectionManager.cmEventArgs ev)

@@ -264,9 +264,9 @@ namespace Dratavia.vertical
             // Iterate through the whole thing numIterations times //
             for (int n = 0; n < numIterations && bAborted == false && bDisconnected == false; n++)
             {
+                StreamReader sfile = null;
                 try
                 {
-                    StreamReader sfile = null;
                     string line;
 
                     Assembly executingAssembly = Assembly.GetExecutingAssembly();
@@ -400,6 +400,8 @@ namespace Dratavia.vertical
                     OutLine("EXCEPTION: " + ex.StackTrace, true);
                     OutLine("EXCEPTION: " + ex.ToString(), true);
                     OutLine("EXCEPTION: " + ex.Source, true);
+                    if (sfile != null)
+                        sfile.Close();
                     errorCount++;
                     // Any exception, including a missing file or resource, counts as one error and
                     // stops all iterations.
@@ -629,9 +631,9 @@ namespace Dratavia.vertical
             }
 
             // IF#c#AND#c#AND#c#THEN#SLEEP|ECHO#PARM
-            parseBlocks = "([^#]*#[^#]*)(?:#([^#]*)#([^#]*#[^#]*))?";
-            // The pattern holds one command#response pair and at most one optional operator and
-            // second pair, so at most two conditions come out of it.
+            parseBlocks = "([^#]*#[^#]*)(?:#([^#]*)#([^#]*#[^#]*))*";
+            // The pattern holds one command#response pair, then any number of operator and pair
+            // repeats; each repeat is one capture of groups 2 and 3.
             m = Regex.Match(conditionExpression, parseBlocks);
 
             if (!m.Success)
@@ -645,25 +647,25 @@ namespace Dratavia.vertical
 
             string mop = null;
             // validate operator, creates list of conditions
-            for (int i = 2; i < m.Groups.Count - 1; i += 2)
+            for (int i = 0; i < m.Groups[2].Captures.Count; i++)
             {
                 // if missing group value, this is the last condition
-                if (m.Groups[i].Value.Length == 0 || m.Groups[i + 1].Value.Length == 0)
+                if (m.Groups[2].Captures[i].Value.Length == 0 || m.Groups[3].Captures[i].Value.Length == 0)
                 {
                     break;
                 }
 
                 if (mop == null)
                 {
-                    mop = m.Groups[i].Value;
+                    mop = m.Groups[2].Captures[i].Value;
                 }
-                else if (!mop.Equals(m.Groups[i].Value))
+                else if (!mop.Equals(m.Groups[2].Captures[i].Value))
                 {
                     // means that at least one of the conditions does not match the operator
                     return false;
                 }
 
-                conds.Add(m.Groups[i + 1].Value);
+                conds.Add(m.Groups[3].Captures[i].Value);
             }
 
             if (mop != null)
@@ -963,11 +965,11 @@ namespace Dratavia.vertical
                         OutLine("ALL DONE :" + finish.ToString());
                     }
                     // Wait for new incoming messages to arrive
-                    if (syncQ.Count <= 0)
+                    if (syncQ.Count <= 0 && finish == false)
                     {
-                        // The wait is in milliseconds, so seconds are scaled by 1000; WaitOne
-                        // returns false on timeout, which ends the loop.
-                        finish = !QReady.WaitOne((timeout * 1000), false);
+                        // The wait lasts no longer than the time left; WaitOne returns false on
+                        // timeout, which ends the loop, and a passed deadline is never undone.
+                        finish = !QReady.WaitOne(timeDone - timeCur, false);
                         if (finish == true)
                         {
                             continue;
