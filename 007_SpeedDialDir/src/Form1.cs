@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.ComponentModel;
@@ -299,8 +300,9 @@ namespace SpeedDialDir
 						progressBar1.Maximum = 100;
 						exceptionFlag = false;
 						backgroundWorker1.WorkerReportsProgress = true;
-	                    // RunWorkerAsync throws InvalidOperationException while a previous import
-	                    // is still running, and that lands in this catch.
+	                    // The button stays disabled until the import completes, so a second click
+	                    // cannot reset the flags of the running import.
+	                    createEntries.Enabled = false;
 	                    backgroundWorker1.RunWorkerAsync(inifilepath);
 					}catch(Exception){
 						exceptionFlag = true;
@@ -504,7 +506,7 @@ namespace SpeedDialDir
 	            resp = webConMgr.HttpGetSpeedDialEntries(ipAddress.Text);
 	            string old_entries = SplitEntriesString(resp);
 	            ParsingExistingSDEntriesNameAndFileName(old_entries);
-	        	if(old_entries != null && !old_entries.Equals("") && existingSDEntriesName != null || existingSDEntriesFileName != null){
+	        	if(old_entries != null && !old_entries.Equals("") && (existingSDEntriesName != null || existingSDEntriesFileName != null)){
 	            	string[] destSDEntriesName = null;
 	            	string[] destSDEntriesFileName = null;
 	            	int nameIndexHelpDesk;
@@ -533,10 +535,26 @@ namespace SpeedDialDir
 		            	destSDEntriesFileName = csvfile.speedDialFileName;
 	            	}
 	            	}
-	            	// The ini entries, minus Help Desk, come first. On a case-insensitive clash
-	            	// the entry already on the system is kept.
-	            	string[] allSDEntriesName = joinTwoStringArray(destSDEntriesName, existingSDEntriesName);
-	            	string[] allSDEntriesFileName = joinTwoStringArray(destSDEntriesFileName, existingSDEntriesFileName);
+	            	// The ini entries, minus Help Desk, come first. On a case-insensitive clash of
+	            	// the name or the file name the entry already on the system is kept, and the ini
+	            	// entry leaves both lists, so names and file names stay parallel.
+	            	List<string> keptNames = new List<string>();
+	            	List<string> keptFileNames = new List<string>();
+	            	for(int k = 0; k < destSDEntriesName.Length; k++){
+	            		bool exist = false;
+	            		foreach(string s in existingSDEntriesName){
+	            			exist = exist || destSDEntriesName[k].Equals(s, StringComparison.OrdinalIgnoreCase);
+	            		}
+	            		foreach(string s in existingSDEntriesFileName){
+	            			exist = exist || destSDEntriesFileName[k].Equals(s, StringComparison.OrdinalIgnoreCase);
+	            		}
+	            		if(!exist){
+	            			keptNames.Add(destSDEntriesName[k]);
+	            			keptFileNames.Add(destSDEntriesFileName[k]);
+	            		}
+	            	}
+	            	string[] allSDEntriesName = joinTwoStringArray(keptNames.ToArray(), existingSDEntriesName);
+	            	string[] allSDEntriesFileName = joinTwoStringArray(keptFileNames.ToArray(), existingSDEntriesFileName);
 	            	
 	            	try{
 	            		resp = webConMgr.BulkloadSpeedDialEntries(allSDEntriesName, allSDEntriesFileName, ipAddress.Text);
@@ -630,6 +648,7 @@ namespace SpeedDialDir
 
 		private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			createEntries.Enabled = true;
 			// Authorization failure is checked before errorMessage, so a run with both shows only
 			// the authorization message.
 			if(!exceptionFlag){
@@ -836,6 +855,9 @@ namespace SpeedDialDir
 		#region Parsing the detailed Speed Dial Entries for later verification
 		public void ParsingExistingSDEntriesNameAndFileName(string old_entries)
 		{
+			// Nothing stays from an earlier call: with no entries both arrays are null.
+			existingSDEntriesName = null;
+			existingSDEntriesFileName = null;
 			if(old_entries != null && !old_entries.Length.Equals(0) && !old_entries.Equals("")){
 				// The entry count comes from the '|' separators, so it must be taken before
 				// CleanBaseDNInfo removes them. Three separators mean four entries.
@@ -857,8 +879,7 @@ namespace SpeedDialDir
 				string[] arr = old_entries.Split('/','~','>');
                if (arr.Length > 1)
                {
-				// The arrays are replaced only when the split yields more than one field.
-				// Otherwise the values from an earlier call stay.
+				// The arrays are filled only when the split yields more than one field.
 				existingSDEntriesName = new string[file_num];
 				existingSDEntriesFileName = new string[file_num];
 				// The contact type read at field 3 of an entry decides where fields 12 and 15 of

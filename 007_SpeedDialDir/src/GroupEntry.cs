@@ -99,13 +99,15 @@ namespace SpeedDialDir
                 headerResult = headerResult + "displayName" + delim01 + displayName + delim02;
             }
 
-            // meetingName closes the entryInfo element, so when it is null the tag is left open
-            // and the site elements follow inside it.
+            // meetingName closes the entryInfo element; when it is null the element is closed
+            // after the last attribute ("/&gt;&lt;).
             if (meetingName != null)
             {
                 meetingName = meetingName.Replace(" ", "%20");
                 headerResult = headerResult + "meetingName" + delim01 + meetingName + delim03 + delim04;
             }
+            else
+                headerResult = headerResult + "%2F" + delim04;
 
             // With no sites the header is followed directly by tagEnd.
             if (groupSites.Count > 0)
@@ -123,8 +125,7 @@ namespace SpeedDialDir
                     }
                     else
                     {
-                        ginfo.siteName.Replace(" ", "%20");
-                        headerResult = headerResult + "siteId" + delim01;
+                        headerResult = headerResult + "siteId" + delim01 + delim02;
                     }
 
                     if (ginfo.siteName != null)
@@ -133,12 +134,12 @@ namespace SpeedDialDir
                         headerResult = headerResult + "siteName" + delim01 + siteName + delim02;
                     }
                     else
-                        headerResult = headerResult + "siteName" + delim01;
+                        headerResult = headerResult + "siteName" + delim01 + delim02;
 
                     if (ginfo.siteType != null)
                         headerResult = headerResult + "siteType" + delim01 + ginfo.siteType + delim02;
                     else
-                        headerResult = headerResult + "siteType" + delim01;
+                        headerResult = headerResult + "siteType" + delim01 + delim02;
 
                     if (ginfo.commUniqueId != null)
                         headerResult = headerResult + "commUniqueId" + delim01 + ginfo.commUniqueId + delim02;
@@ -146,15 +147,16 @@ namespace SpeedDialDir
                     if (ginfo.sitePrefCallType != null)
                         headerResult = headerResult + "sitePrefCallType" + delim01 + ginfo.sitePrefCallType + delim02;
                     else
-                        headerResult = headerResult + "sitePrefCallType" + delim01;
+                        headerResult = headerResult + "sitePrefCallType" + delim01 + delim02;
 
                     if (ginfo.sitePrefNumber != null)
                         headerResult = headerResult + "sitePrefNumber" + delim01 + ginfo.sitePrefNumber + delim02;
                     else
-                        headerResult = headerResult + "sitePrefNumber" + delim01;
+                        headerResult = headerResult + "sitePrefNumber" + delim01 + delim02;
 
+                    // The last value is left open: delim03 closes it and the element.
                     if (ginfo.siteServerAddress != null)
-                        headerResult = headerResult + "siteServerAddress" + delim01 + ginfo.siteServerAddress + delim02;
+                        headerResult = headerResult + "siteServerAddress" + delim01 + ginfo.siteServerAddress;
                     else
                         headerResult = headerResult + "siteServerAddress" + delim01;
 

@@ -57,10 +57,7 @@ namespace SpeedDialDir
                                                 entryInfo.groupName = reader.Value;
                                                 break;
                                             case "subgroupName":
-                                                // subgroupName is stored into subEntryType, so
-                                                // whichever of the two attributes comes later
-                                                // overwrites the other.
-                                                entryInfo.subEntryType = reader.Value;
+                                                entryInfo.subgroupName = reader.Value;
                                                 break;
                                             case "displayName":
                                                 entryInfo.displayName = reader.Value;

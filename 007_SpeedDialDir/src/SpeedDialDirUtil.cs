@@ -44,8 +44,8 @@ namespace SpeedDialDir
 						// part such as in "1..2.3" or a non-digit throws here and the catch turns
 						// it into false.
 						int N = Convert.ToInt32(_ipAddress.Substring(previousDotIndex, i-previousDotIndex));
-						// Parts must be 1 to 255, so a part equal to 0 fails the check.
-						bInRange = bInRange && (N<256 && N>0);
+						// Parts must be 0 to 255.
+						bInRange = bInRange && (N<256 && N>=0);
 						count++;
 					}
 					else if(charArr[i]==':')
@@ -53,7 +53,7 @@ namespace SpeedDialDir
 						previousDotIndex = nextDotIndex;
 						nextDotIndex = i+1;
 						int N = Convert.ToInt32(_ipAddress.Substring(previousDotIndex, i-previousDotIndex));
-						bInRange = bInRange && (N<256 && N>0);
+						bInRange = bInRange && (N<256 && N>=0);
 						count++;
 						bIpv6 = true;
 					}
@@ -61,7 +61,7 @@ namespace SpeedDialDir
 					{
 						previousDotIndex = nextDotIndex;						
 						int N = Convert.ToInt32(_ipAddress.Substring(previousDotIndex, i-previousDotIndex+1));
-						bInRange = bInRange && (N<256 && N>0);
+						bInRange = bInRange && (N<256 && N>=0);
 					}
 					else if(i==length-1)	// last character of an ipv6 address
 					{

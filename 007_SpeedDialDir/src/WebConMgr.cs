@@ -53,9 +53,6 @@ namespace SpeedDialDir
             webRequest.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1; SV1; .NET CLR 1.1.4322; .NET CLR 2.0.50727; .NET CLR 3.0.4506.2152; .NET CLR 3.5.30729; InfoPath.2)";
             webRequest.KeepAlive = true;
             webRequest.Headers.Add("Accept-Encoding: gzip, deflate\r\n");
-            // IfModifiedSince is midnight today, so the server may answer 304 Not Modified for a
-            // page unchanged since then; GetResponse throws on that status.
-            webRequest.IfModifiedSince = System.DateTime.Today;
             // Get the Response from the SERVER  
             try
             {
@@ -102,7 +99,6 @@ namespace SpeedDialDir
             webRequest.KeepAlive = true;
             webRequest.Headers.Add("Accept-Language:en-us\r\n");
             webRequest.Headers.Add("Accept-Encoding: gzip, deflate\r\n");
-            webRequest.IfModifiedSince = System.DateTime.Today;
             // Get the Response from the SERVER  
             try
             {
@@ -162,10 +158,7 @@ namespace SpeedDialDir
             // Set Http Form Body
             string file = "form-data; name=\"file\"; filename=\"" + fileName + "\"\r\n";
             string boundary = "---------------------------7d914e5c0452\r\n";
-            // The header name uses an underscore, which differs from the hyphenated
-            // Content-Disposition used in the other parts; the device's parser receives this text
-            // exactly as written.
-            string start = "Content_Disposition:" + file;
+            string start = "Content-Disposition: " + file;
             string startType = "Content-Type: application/vnd.ms-excel\r\n\r\n";
             string uploadButton = "--" + boundary + "Content-Disposition: form-data; name=\"uploadbutton\"\r\n\r\n";
             string errorHtm = "Import Directory\r\n--" + boundary + "Content-Disposition: form-data; name=\"errorhtmfile\"\r\n\r\n";
@@ -238,9 +231,8 @@ namespace SpeedDialDir
         /// <returns></returns>
         public char[] FileTrans(String _filepath)
         {
-            // The buffer is pre-filled with repeating "---," groups and is fixed at 10000 chars,
-            // so a file longer than 10000 bytes throws IndexOutOfRange, which the IOException
-            // catch does not handle.
+            // The buffer is pre-filled with repeating "---," groups and holds 10000 chars; a
+            // longer file grows it to the file's length.
             char[] ch0 = new char[10000];
 
             for (int j = 0; j < 9996; j += 4)
@@ -256,6 +248,8 @@ namespace SpeedDialDir
             {
                 FileStream aFile = new FileStream(_filepath, FileMode.Open);
                 StreamReader sr = new StreamReader(aFile);
+                if (aFile.Length > ch0.Length)
+                    Array.Resize(ref ch0, (int)aFile.Length);
 
                 // Read the entire file
                 long j;
@@ -356,7 +350,7 @@ namespace SpeedDialDir
         /// <returns></returns>
         public string UpdateSpeedDialEntry(string sitename, string sitefile, string ipAddress)
         {
-            string postData = EncodeAddSpeedDialCommand(sitename, sitefile);
+            string postData = EncodeUpdateCommand(sitename, sitefile);
 
             HttpWebRequest webRequest = MakeUpdateSpeedDialRequest(ipAddress);
             webRequest.Headers.Add("Cookie: _menuStates=1; _currentPage=0%3Aa_makeacall.htm%7C1%3Aa_sites.htm%7C2%3Aa_systemstatus.htm%7C3%3Aa_sendamessage.htm%7C4%3Au_welcome.htm; _selectedEntryCookie=" + sitefile);

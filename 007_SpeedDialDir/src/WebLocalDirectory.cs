@@ -18,6 +18,7 @@ namespace SpeedDialDir
             public string entryType;
             public string subEntryType;
             public string groupName;
+            public string subgroupName;
             public string displayName;
             public string englishName;
 
@@ -74,13 +75,14 @@ namespace SpeedDialDir
                 string resp = webconMgr.GetWebLocalDirectory(ipAddress);
                 // Parse XML and create struct info
                 ParseXMLString parseString = new ParseXMLString(resp);
-                // ParseLocalDirXML returns null when resp is null, so a failed fetch would throw
-                // here; for malformed XML it returns a directory holding only the entries read
-                // before the error.
+                // ParseLocalDirXML returns null when resp is null: a failed fetch returns null and
+                // leaves contacts as they are. For malformed XML it returns a directory holding
+                // only the entries read before the error.
                 WebLocalDirectory webLocalDir = parseString.ParseLocalDirXML();
                 // Replaces the whole list rather than merging, so earlier contacts are dropped on
                 // every fetch.
-                contacts = webLocalDir.contacts;
+                if (webLocalDir != null)
+                    contacts = webLocalDir.contacts;
                 return resp;
             }
             return null;

@@ -62,7 +62,7 @@ namespace CodecStandIn
         }
 
         /// <summary>
-        /// The parts of a multipart/form-data body by their name.
+        /// The parts of a multipart/form-data body by the name their Content-Disposition header gives.
         /// </summary>
         public static Dictionary<string, byte[]> Multipart(byte[] body, string contentType)
         {
@@ -82,7 +82,8 @@ namespace CodecStandIn
                 if (blank > 0 && blank < end)
                 {
                     string head = Encoding.UTF8.GetString(body, headers, blank - headers);
-                    int n = head.IndexOf("name=\"");
+                    int d = head.IndexOf("Content-Disposition:", StringComparison.OrdinalIgnoreCase);
+                    int n = d < 0 ? -1 : head.IndexOf("name=\"", d);
                     if (n >= 0)
                     {
                         string name = head.Substring(n + 6, head.IndexOf('"', n + 6) - n - 6);

@@ -15,13 +15,15 @@ namespace Telepresence.Tests
 
         /// <summary>
         /// Starts the form as the command line does, types the ini file and address, and presses
-        /// Start Import as many times as asked; returns the log, the caption of the last message and
-        /// whether the run failed on authorization.
+        /// Start Import as many times as asked (again while an import goes on when clickAgain,
+        /// calling between after each import but the last); returns the log, the caption of the
+        /// last message and whether the run failed on authorization.
         /// </summary>
-        static string[] Import(string[] args, string address, int times = 1)
+        static string[] Import(string[] args, string address, int times = 1, bool clickAgain = false, Action between = null)
         {
             string log = null, message = null, authorization = null;
             int done = 0;
+            Form seen = null;
             using (Form1 form = new Form1(args))
             {
                 Func<bool> press = () =>
@@ -33,17 +35,28 @@ namespace Telepresence.Tests
                     form.BeginInvoke(new Action(((Button)Ui.Field(form, "createEntries")).PerformClick));
                     return true;
                 };
+                Func<bool> again = () =>
+                {
+                    if (clickAgain) ((Button)Ui.Field(form, "createEntries")).PerformClick();
+                    return true;
+                };
                 Func<bool> answer = () =>
                 {
-                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form);
+                    // A closed message can stay among the open forms for a moment: only a new one counts.
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f != seen);
                     if (box == null) return false;
+                    seen = box;
                     message = box.Text;
                     authorization = Ui.Field(form, "authorizationFailure").ToString();
                     log = ((RichTextBox)Ui.Field(form, "richTxtLog")).Text;
-                    if (++done < times) box.Close();
+                    if (++done < times)
+                    {
+                        box.Close();
+                        if (between != null) between();
+                    }
                     return true;
                 };
-                Ui.Run(() => form.ShowDialog(), Enumerable.Range(0, times).SelectMany(i => new[] { press, answer }).ToArray());
+                Ui.Run(() => form.ShowDialog(), Enumerable.Range(0, times).SelectMany(i => new[] { press, again, answer }).ToArray());
             }
             return new[] { log, message, authorization };
         }
@@ -65,13 +78,22 @@ namespace Telepresence.Tests
                 .Select(e => e.Attributes().First().Value).ToArray();
         }
 
+        /// <summary>The speed-dial group's sites as name=unique id.</summary>
+        static string[] SpeedDialSites(CodecStandIn.Codec codec)
+        {
+            XElement group = Typed(codec, "group").Single(g => (string)g.Attribute("name") == "SPEED_DIAL");
+            string[] ids = group.Descendants().Where(e => e.Name.LocalName.StartsWith("multisiteuniqueid")).Select(e => e.Attributes().First().Value).ToArray();
+            return SpeedDials(codec).Select((name, i) => name + "=" + ids[i]).ToArray();
+        }
+
         [Fact]
         public void XmlPathImportsOneEntryPerSpeedDialFromVersion3()
         {
             CodecStandIn.Codec codec = Util.Codec("127.0.0.1", 0, "--password", "pw", "--version", "3.1.0");
             try
             {
-                string[] r = Import(Args(codec, "pw"), null);
+                // The second click comes while the import goes on: it changes nothing.
+                string[] r = Import(Args(codec, "pw"), null, 1, true);
                 Assert.EndsWith("Import Task Accomplished.", r[0].Trim());
                 Assert.Equal("Speed Dial Entries Imported", r[1]);
                 var entries = Typed(codec, "entry").ToDictionary(e => (string)e.Attribute("name"), e => e.Descendants("h323").Concat(e.Descendants("phone")).Single().Attributes().First().Value);
@@ -94,6 +116,32 @@ namespace Telepresence.Tests
                 Assert.EndsWith("Import Task Accomplished.", r[0].Trim());
                 Assert.Equal(new[] { "Room A - HDX", "Room A - HDX2", "Lab", "Desk", "Reception", "Help Desk" }, Typed(codec, "entry").Select(e => (string)e.Attribute("name")));
                 Assert.Equal(new[] { "Room A - HDX", "Room A - HDX2", "Lab", "Desk", "Reception" }, SpeedDials(codec));
+            }
+            finally { codec.Stop(); }
+        }
+
+        [Fact]
+        public void CsvPathKeepsEachSpeedDialWithItsEntryAndForgetsSpeedDialsNoLongerOnTheSystem()
+        {
+            CodecStandIn.Codec codec = Util.Codec("127.0.0.1", 0, "--password", "pw", "--version", "2.5.0");
+            try
+            {
+                // The system has a speed dial "LAB" from the directory server: it is kept, and the
+                // ini's "Lab" leaves with its file.
+                codec.DirectoryXml = "<addresses><entrytype type=\"group\" name=\"SPEED_DIAL\"><address><multisitename0 site_name_0=\"LAB\"/>" +
+                    "<multisiteuniqueid0 unique_id_0=\"lab1\"/></address></entrytype></addresses>";
+                string[] sites = null;
+                // Then the system's speed dials are cleared, and the second import lists the ini's alone.
+                string[] r = Import(Args(codec, "pw"), null, 2, false, () =>
+                {
+                    sites = SpeedDialSites(codec);
+                    XElement dir = XElement.Parse(codec.DirectoryXml);
+                    dir.Elements("entrytype").Where(e => (string)e.Attribute("name") == "SPEED_DIAL").Remove();
+                    codec.DirectoryXml = dir.ToString();
+                });
+                Assert.EndsWith("Import Task Accomplished.", r[0].Trim());
+                Assert.Equal(new[] { "Room A - HDX=Room_A_-_HDX.abk", "Room A - HDX2=Room_A_-_HDX2.abk", "Desk=Desk.abk", "Reception=Reception.abk", "LAB=lab1" }, sites);
+                Assert.Equal(new[] { "Room A - HDX=Room_A_-_HDX.abk", "Room A - HDX2=Room_A_-_HDX2.abk", "Lab=Lab.abk", "Desk=Desk.abk", "Reception=Reception.abk" }, SpeedDialSites(codec));
             }
             finally { codec.Stop(); }
         }
