@@ -38,9 +38,8 @@ namespace TelepresenceTool
                 else if (zoom < 100)
                     zoom = 100;
 
-                // The clamped factor is applied twice. A zoom of 125 gives 125*125/100 = 156
-                // percent, and 150 gives 225.
-                zoomPercent = zoom * zoom / 100;
+                // The clamped factor is the page zoom: 125 at 120 dpi, 150 at 144 dpi.
+                zoomPercent = zoom;
 
                 // Making the browser its parent lets panelLogout sit over the browser's top-right
                 // corner instead of behind it.

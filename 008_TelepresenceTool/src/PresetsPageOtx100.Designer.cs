@@ -254,7 +254,7 @@ namespace TelepresenceTool
 
         private void btnPreset96Set_Click( object sender, EventArgs e )
         {
-            tpctrl.CamPresetSet( 97 );
+            tpctrl.CamPresetSet( 96 );
         }
 
         #endregion

@@ -29,7 +29,7 @@ namespace TelepresenceTool
 
         private void btnPreset97Set_Click(object sender, EventArgs e)
         {
-            tpctrl.CamPresetSet(96);
+            tpctrl.CamPresetSet(97);
         }
     }
 }

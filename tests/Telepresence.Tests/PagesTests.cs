@@ -107,6 +107,17 @@ namespace Telepresence.Tests
         }
 
         [Fact]
+        public void TheOtx100WideShotIsSetInItsOwnPreset()
+        {
+            Connect(TpModel.Otx100_1080, Monitor.DVI_1920x1080p, Monitor.DVI_1920x1080p, 1);
+            PresetsPageOtx100 page = Page<PresetsPageOtx100>();
+            ((Button)Ui.Field(page, "btnPreset96Set")).PerformClick();
+            Assert.True(Ui.Until(() => codecs[0].Presets.ContainsKey(96)));
+            Ui.Pump(500);
+            Assert.False(codecs[0].Presets.ContainsKey(97));
+        }
+
+        [Fact]
         public void TheCameraPageWaitsForTheCameraAndSendsAnEditOnceItSettles()
         {
             var page = new PanasonicCamerasPage();
