@@ -27,6 +27,11 @@ namespace TelepresenceTool
 
         public PanasonicCamerasPage()
         {
+            // The red and blue gains are unsigned.
+            udRGain.Minimum = PanasonicCamera.MinRedGain;
+            udRGain.Maximum = PanasonicCamera.MaxRedGain;
+            udBGain.Minimum = PanasonicCamera.MinBlueGain;
+            udBGain.Maximum = PanasonicCamera.MaxBlueGain;
             string[] labels = { "Gain", "Red gain", "Blue gain", "Detail level", "Fine gain" };
             NumericUpDown[] uds = { udGain, udRGain, udBGain, udDtl, udFineGain };
             for (int i = 0; i < uds.Length; i++)

@@ -641,7 +641,7 @@ namespace Dratavia.vertical
         public virtual void SetVideoOutputMode(int mode)
         {
             string cmd = "cameratest debug jvc 0 setgencmd 4 83 41 13" + toString(mode, 1);
-            api.SendAPICommand(cmd);
+            api.SendDebugCommand(cmd);
         }
 
         protected bool IsVideoOutputModeNTSC(int mode)
@@ -684,8 +684,6 @@ namespace Dratavia.vertical
                 return;     //already in the correct mode
             }
 
-            // SetVideoOutputMode sends a debug-style command string through SendAPICommand, so it
-            // goes out on the API connection.
             SetVideoOutputMode(videoOutputModeSaved);
             // The sleep gives the camera time to settle on the new output format before further
             // commands are sent.

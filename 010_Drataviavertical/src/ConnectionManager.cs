@@ -348,10 +348,10 @@ namespace Dratavia.vertical
         {
             verMajor = 0; verMinor = 0;
             // The dot is not escaped, so any character may separate the two numbers. For example
-            // "- 9.0" gives 9 and 0. This throws if CodecVersion is null, before any connect.
+            // "- 9.0" gives 9 and 0. Before any connect there is no version: false.
             string pattern = "- (\\d+).(\\d+)";
             Regex r = new Regex(pattern);
-            Match m = r.Match(CodecVersion);
+            Match m = r.Match(CodecVersion == null ? "" : CodecVersion);
             if (m.Success)
             {
                 verMajor = System.Convert.ToInt32(m.Groups[1].Value);
@@ -367,7 +367,7 @@ namespace Dratavia.vertical
             int ver = 0;
             string pattern = "- (\\d+)\\.(\\d+)\\.(\\d+)\\.?(\\d+)?";
             Regex r = new Regex(pattern);
-            Match m = r.Match(CodecVersion);
+            Match m = r.Match(CodecVersion == null ? "" : CodecVersion);
             if (m.Success)
             {
                 int shift = 12;

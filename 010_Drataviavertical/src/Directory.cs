@@ -225,7 +225,7 @@ namespace Dratavia.vertical
             Trace.WriteLine("DEBUG: Start parsing the replied address");
             LabelValuePair[] label = ParseMsgMixed(abData);
 
-            if (label != null && label.Length > 1)
+            if (label != null && label.Length > 2)
             {
                 string deviceSysId = null;
                 string labelName = null;
@@ -238,8 +238,8 @@ namespace Dratavia.vertical
                 string ipAddress = null;
 
                 
-                // The entry name is taken from the third parsed token, whatever its label is. The
-                // reply is expected to have at least three tokens.
+                // The entry name is taken from the third parsed token, whatever its label is; a
+                // reply of fewer tokens is not parsed.
                 labelName = label[2].Value;
 
                 //this is the screen display wanted name
@@ -280,10 +280,10 @@ namespace Dratavia.vertical
                         try
                         {
 
-                            // Entries created here are keyed by the sys_id value. If the key
-                            // already exists, Add throws ArgumentException. The catch nulls the
+                            // Entries created here are keyed by the name FindEntry looks up. If the
+                            // key already exists, Add throws ArgumentException. The catch nulls the
                             // entry, so no device or address is attached for this reply.
-                            dirEntries.Add(deviceSysId,entry);
+                            dirEntries.Add(labelName,entry);
                         }
                         catch (ArgumentException)
                         {
@@ -296,7 +296,8 @@ namespace Dratavia.vertical
                     if (entry != null || pending != null)
                     {
 
-                        DirDevice dev = pending != null ? pending : entry.FindDevice(labelName);
+                        // Devices are found by their label, the part of the name after " - ".
+                        DirDevice dev = pending != null ? pending : entry.FindDevice(Directory.ExtractDeviceLabel(labelName));
 
                         if (dev == null)
                         {
@@ -351,7 +352,7 @@ namespace Dratavia.vertical
             
             LabelValuePair[] label=ParseMsgMixed(abData);
 
-            if (label != null && label.Length > 1)
+            if (label != null && label.Length > 2)
             {
                 string deviceName = null;
                 string labelName = null;
@@ -1086,7 +1087,9 @@ namespace Dratavia.vertical
                         }
                         else
                         {
+                            // A codec without an address leaves the whole site without one.
                             address = null;
+                            break;
                         }
 
                     }
@@ -1114,6 +1117,7 @@ namespace Dratavia.vertical
                         else
                         {
                             address = null;
+                            break;
                         }
 
                     }

@@ -300,7 +300,7 @@ namespace Dratavia.vertical
         {
             if(api != null)
             {
-                api.SendAPICommand("gaddrbook address \"" + StripLineBreaks(sys_id) + "\" \"");
+                api.SendAPICommand("gaddrbook address \"" + StripLineBreaks(sys_id) + "\"");
             }
         }
 
@@ -400,9 +400,8 @@ namespace Dratavia.vertical
             }
             if (OnGroupListEvent != null)
             {
-                // If no group line ever arrived, groupNames is still null and the event arguments
-                // constructor throws on ToArray.
-                OnGroupListEvent(this, new groupListEventArgs(groupNames));
+                // If no group line ever arrived, groupNames is still null and the list is empty.
+                OnGroupListEvent(this, new groupListEventArgs(groupNames != null ? groupNames : new List<string>()));
             }
         }
 
@@ -426,13 +425,11 @@ namespace Dratavia.vertical
         }
         private void deviceDone(string abData)
         {
-            // The trace lines below read indexes 0 and 1 before the null and length check is made,
-            // so a short reply throws here.
             string[] addressLabels = ParseMsgNoLabels(abData);
-            Trace.WriteLine("DEBUG: (deviceDone)device label is " + addressLabels[0]);
-            Trace.WriteLine("DEBUG: (deviceDone)device id is " + addressLabels[1]);
-            if (addressLabels != null && addressLabels.Length >= 1 && OnDeviceAddressEvent != null)
+            if (addressLabels != null && addressLabels.Length >= 2 && OnDeviceAddressEvent != null)
             {
+                Trace.WriteLine("DEBUG: (deviceDone)device label is " + addressLabels[0]);
+                Trace.WriteLine("DEBUG: (deviceDone)device id is " + addressLabels[1]);
                 Trace.WriteLine("DEBUG: OnDeviceAddressEvent received Msg");
                 // The arguments carry the whole entry dictionary, not only the device that was
                 // queried.
@@ -440,7 +437,7 @@ namespace Dratavia.vertical
             }
             // An entry's device is answered: the entry queries its next device or raises
             // OnEntryAddressesEvent.
-            DirDevice answered = FindPendingDevice(addressLabels[2]);
+            DirDevice answered = addressLabels.Length > 2 ? FindPendingDevice(addressLabels[2]) : null;
             if (answered != null)
             {
                 answered.PendingAddressQuery = false;

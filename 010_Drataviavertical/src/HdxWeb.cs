@@ -36,12 +36,13 @@ namespace Dratavia.vertical
 
         /// <summary>
         /// Ends the session on the unit when the object is collected, if one was opened; not while
-        /// the runtime shuts down, when the request can no longer complete.
+        /// the runtime shuts down, when the request can no longer complete. The logout runs on a
+        /// pool thread, so a slow unit does not hold up the finalizer thread.
         /// </summary>
         ~HdxWeb()
         {
             if (cookieContainer != null && !Environment.HasShutdownStarted)
-                Logout();
+                ThreadPool.QueueUserWorkItem(delegate { Logout(); });
         }
 
         /* Create an Http Web request object */
@@ -86,8 +87,9 @@ namespace Dratavia.vertical
             try
             {
                 log.Log("LoadPage() " + url);
+                // The credentials go after the scheme's "://", the password escaped.
                 if (pswd != null && pswd.Length > 0)
-                    ((WebBrowser)webBrowser).Navigate(url.Insert(7, "admin:" + pswd + "@"));
+                    ((WebBrowser)webBrowser).Navigate(url.Insert(url.IndexOf("://") + 3, "admin:" + Uri.EscapeDataString(pswd) + "@"));
                 else
                     ((WebBrowser)webBrowser).Navigate(url);
                 lastActivityTime = DateTime.Now;
@@ -334,7 +336,12 @@ namespace Dratavia.vertical
                     WebResponse rersp = rerequest.GetResponse();
                     rersp.Close();
                     rerequest.Abort();
-                    httpRsp = (HttpWebResponse)httpReq.GetResponse();
+                    // The original page is fetched again by a new request; httpReq would only
+                    // hand back its first response.
+                    httpRsp.Close();
+                    HttpWebRequest again = createRequest(httpReq.RequestUri.ToString(), password);
+                    again.Method = "GET";
+                    httpRsp = (HttpWebResponse)again.GetResponse();
                 }
                 // Only page loads count as activity that keeps the session timer fresh.
                 if (httpReq.RequestUri.ToString().EndsWith(".htm"))

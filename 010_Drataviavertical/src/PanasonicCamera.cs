@@ -49,7 +49,9 @@ namespace Dratavia.vertical
 
             public int GetRedGain()
             {
-                  return Read("003A");
+                  // The red and blue gain registers are unsigned, 0..255.
+                  int value = Read("003A");
+                  return value == ERROR ? value : value & 0xFF;
             }
 
             public void SetRedGain(int value)
@@ -60,7 +62,8 @@ namespace Dratavia.vertical
 
             public int GetBlueGain()
             {
-                  return Read("003B");
+                  int value = Read("003B");
+                  return value == ERROR ? value : value & 0xFF;
             }
 
             public void SetBlueGain(int value)
@@ -141,9 +144,9 @@ namespace Dratavia.vertical
                         {
                               byte b = Byte.Parse(m.Groups[1].Value, System.Globalization.NumberStyles.HexNumber);
 
-                              // The register holds a signed byte, so values with the top bit set
-                              // are negated: 0xFF gives -1 and 0x80 gives -128. This is what lets
-                              // GetFineGain return -128..127.
+                              // The register is read as a signed byte, so values with the top bit
+                              // set are negated: 0xFF gives -1 and 0x80 gives -128. This is what
+                              // lets GetFineGain return -128..127.
                               if ((b & 0x80) == 0)
                               {
                                     value = b;

@@ -12,12 +12,19 @@ namespace Dratavia.vertical
 
         /// <summary>
         /// Returns the parent of the per-version user data folder, e.g. "...\App\1.0" gives
-        /// "...\App". Directory.Delete throws IOException if that folder is not empty.
+        /// "...\App". The per-version folder is removed when it is empty.
         /// </summary>
         public static String getUserDataPath()
         {
             String dir = Application.UserAppDataPath;
-            System.IO.Directory.Delete(dir);
+            try
+            {
+                System.IO.Directory.Delete(dir);
+            }
+            catch (System.IO.IOException)
+            {
+                // The folder holds files: it stays.
+            }
             String strdir = System.IO.Path.GetDirectoryName(dir);
             return strdir;
         }

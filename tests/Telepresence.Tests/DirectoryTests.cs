@@ -103,6 +103,13 @@ namespace Telepresence.Tests
         [Fact]
         public void GlobalDirectoryListsGroupsMembersSearchesAndGivesADevicesAddress()
         {
+            // With no groups on the codec the list comes back empty.
+            var devices = codec.GlobalDevices.ToList();
+            codec.GlobalDevices.Clear();
+            var none = Await<GlobalDirectory.groupListEventArgs>(f => global.OnGroupListEvent += (s, e) => f(e), global.getGroupList);
+            Assert.Empty(none.GroupNames);
+            codec.GlobalDevices.AddRange(devices);
+
             var groups = Await<GlobalDirectory.groupListEventArgs>(f => global.OnGroupListEvent += (s, e) => f(e), global.getGroupList);
             Assert.Equal(new[] { "Labs", "Sales" }, groups.GroupNames);
 
@@ -114,7 +121,10 @@ namespace Telepresence.Tests
             Assert.Equal(new[] { "Lab Room", "Lab Room" }, found.DirEntries.Select(e => e.EntryName));
 
             var address = Await<GlobalDirectory.deviceAddressEventArgs>(f => global.OnDeviceAddressEvent += (s, e) => f(e), () => global.getDeviceAddress("Lab Room - RMX1", "RMX1", "rmx1"));
-            Assert.Equal("10.2.0.2", address.DirEntries["rmx1"].Devices[0].Address.IPAddress);
+            Assert.Contains("gaddrbook address \"rmx1\"", codec.Log);
+            // A second reply for the device fills the same entry and device, filed under its name.
+            address = Await<GlobalDirectory.deviceAddressEventArgs>(f => global.OnDeviceAddressEvent += (s, e) => f(e), () => global.getDeviceAddress("Lab Room - RMX1", "RMX1", "rmx1"));
+            Assert.Equal("10.2.0.2", address.DirEntries["Lab Room - RMX1"].Devices.Single().Address.IPAddress);
         }
 
         [Fact]

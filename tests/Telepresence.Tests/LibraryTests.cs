@@ -168,6 +168,12 @@ namespace Telepresence.Tests
             cam.SetGainModeInt(3);
             Assert.True(Util.WaitFor(() => codec.JvcRegisters.ContainsKey("01 31")));
             Assert.Equal(3, cam.GetGainModeInt());
+            // A factory reset that moved the output mode from 1080i 60 to 1080i 50 is undone.
+            codec.JvcRegisters["01 13"] = "08";
+            cam.SetFactoryDefault();
+            codec.JvcRegisters["01 13"] = "18";
+            Ui.Call(cam, "RestoreVideoOutputMode");
+            Assert.Equal("08", codec.JvcRegisters["01 13"]);
         }
 
         [Fact]

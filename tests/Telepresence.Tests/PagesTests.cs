@@ -81,11 +81,14 @@ namespace Telepresence.Tests
             Connect(TpModel.Rpx200, Monitor.DVI_1024x768, Monitor.VGA_1024x768, 2, "--command", "pancamread");
             PanasonicCamerasPage page = Page<PanasonicCamerasPage>();
             codecs[1].PanasonicRegisters["0107"] = "03";
+            codecs[1].PanasonicRegisters["003A"] = "C8";
             Ui.Find<Button>(window, "btnCamera1").PerformClick();
             Assert.True(Ui.Until(() => Ud(page, "udGain").Enabled));
             Assert.Equal(3, Ud(page, "udGain").Value);
-            Ud(page, "udRGain").Value = -2;
-            Assert.True(Ui.Until(() => codecs[1].PanasonicRegisters.ContainsKey("003A") && codecs[1].PanasonicRegisters["003A"] == "FE"));
+            // The red gain is unsigned: 0xC8 is 200.
+            Assert.Equal(200, Ud(page, "udRGain").Value);
+            Ud(page, "udRGain").Value = 201;
+            Assert.True(Ui.Until(() => codecs[1].PanasonicRegisters["003A"] == "C9"));
             Assert.False(codecs[0].PanasonicRegisters.ContainsKey("003A"));
         }
 
