@@ -9,8 +9,7 @@ namespace ImageStitch
         static void Main(string[] args)
         {
             
-            // With only one argument this is zero, the loop never runs and result stays null when
-            // saving.
+            // With only one argument this is zero, the loop never runs and nothing is written.
             Int32 nInArgs = args.Length - 1;   // the last arg is reserved for the output path
             Bitmap result = null;   // stitch them together into this, when saving choose fmt based on extension
             Bitmap temp = null;
@@ -70,7 +69,8 @@ namespace ImageStitch
             }
 
             // write to disk
-            result.Save(sOutPath, eImgFmt);
+            if (result != null)
+                result.Save(sOutPath, eImgFmt);
         }
     }
 }
