@@ -375,7 +375,8 @@ namespace Dratavia.vertical
                 {
                     if (m.Groups[i].Value.Length > 0)
                     {
-                        ver += Convert.ToInt32(m.Groups[i].Value) << shift;
+                        // A part above 15 counts as 15, so it cannot spill into the next nibble.
+                        ver += Math.Min(Convert.ToInt32(m.Groups[i].Value), 15) << shift;
                     }
                 }
             }
@@ -485,8 +486,9 @@ namespace Dratavia.vertical
                     {
                         loc += 17;
                         int eol = str.IndexOf("\r\n", loc);
-                        // Assumes the version line ends in CRLF. Without one, eol is -1 and
-                        // Substring throws, which connect reports as a failure.
+                        // A version line without CRLF, as in a cut-off banner, runs to the end.
+                        if (eol < 0)
+                            eol = str.Length;
                         CodecVersion = str.Substring(loc, eol - loc);
                     }
 

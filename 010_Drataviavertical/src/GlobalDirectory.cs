@@ -230,8 +230,7 @@ namespace Dratavia.vertical
         public event deviceAddressEvent OnDeviceAddressEvent;
         public event entryAddressesEvent OnEntryAddressesEvent;
 		/// <summary>
-		/// Only set when getGroupMembers finds entry storage already present, so it can still name
-		/// an earlier group.
+		/// The group that getGroupMembers last asked for.
 		/// </summary>
 		private string activeGroup;
 		protected List<string> groupNames;
@@ -288,8 +287,8 @@ namespace Dratavia.vertical
 				if( dirEntries != null )
 				{
 					ClearEntries() ;
-					activeGroup = groupName ;
 				}
+				activeGroup = groupName ;
 				// Line breaks are removed so the name cannot end the command early. The quotes
 				// keep names with spaces as one argument.
 				api.SendAPICommand("gaddrbook group \"" + StripLineBreaks(groupName) + "\"");
@@ -341,9 +340,8 @@ namespace Dratavia.vertical
                 // Search results share the member dictionary, so a search discards any group
                 // membership loaded before it.
                 ClearEntries();
-                // The search text is not quoted, so a term with spaces reaches the codec as
-                // separate words.
-                api.SendAPICommand("gaddrbook names search " + StripLineBreaks(strToSearch));
+                // The search text is quoted, so a term with spaces reaches the codec as one.
+                api.SendAPICommand("gaddrbook names search \"" + StripLineBreaks(strToSearch) + "\"");
             }
         }
 		/// <summary>
@@ -546,10 +544,9 @@ namespace Dratavia.vertical
                     GlobalDirEntry entry = null;
                     try
                     {
-                        // The lookup uses fullName but entries are stored under baseName or
-                        // baseName-label, so this finds an entry only when those keys happen to
-                        // match. Otherwise the missing key is only traced.
-                        entry = (GlobalDirEntry)dirEntries[fullName];
+                        // Entries are stored under baseName, or baseName-label when there is a
+                        // label; a missing key is only traced.
+                        entry = (GlobalDirEntry)dirEntries[label == null ? baseName : baseName + "-" + label];
                         entry.SetType(type);
                     }
                     catch (KeyNotFoundException)

@@ -1076,12 +1076,14 @@ namespace Dratavia.vertical
 
         /// <summary>
         /// Moves the focus one step and back live, using the same direction rule as
-        /// toggleFocusOnPreset. A failed read returns ERROR and is used as is.
+        /// toggleFocusOnPreset. A failed read (ERROR) leaves the focus as it is.
         /// </summary>
         public void ToggleFocus()
         {
             int newPosition;
             int savedPosition = GetFocusPosition();
+            if (savedPosition == ERROR)
+                return;
             if (savedPosition == 0xF0)
             {
                 newPosition = savedPosition + 1;

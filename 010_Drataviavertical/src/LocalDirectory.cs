@@ -54,9 +54,9 @@ namespace Dratavia.vertical
             if (api != null)
             {
                 ClearEntries();
-                // The search text is sent unquoted, so text with spaces reaches the system as
-                // several words.
-                api.SendAPICommand("addrbook names search " + strToSearch + " all");
+                // The search text is quoted and its line breaks removed, so it reaches the system
+                // as one argument and cannot end the command.
+                api.SendAPICommand("addrbook names search \"" + strToSearch.Replace("\r", "").Replace("\n", "") + "\" all");
             }
         }
 
