@@ -38,15 +38,14 @@ namespace SpeedDialDir
         }
 
         /// <summary>
-        /// Overwrites the file if it exists. If Write throws, the writer is not closed.
+        /// Overwrites the file if it exists. The writer is closed whether or not Write throws.
         /// </summary>
         public void SaveCsvFile(string strToSave, string filename)
         {
             try
             {
-                TextWriter tw = new StreamWriter(filename);
-                tw.Write(strToSave);
-                tw.Close();
+                using (TextWriter tw = new StreamWriter(filename))
+                    tw.Write(strToSave);
             }
             catch (Exception e)
             {

@@ -343,6 +343,7 @@ namespace SpeedDialDir
 	                    }else{
 		                    if(response.Contains("401") && response.Contains("Unauthorized")){          
 		                        exceptionFlag = true;
+		                        authorizationFailure = true;
 		                    }else if(response.StartsWith("Error:")){
 			                	exceptionFlag = true;
 			                	// The text after the six-character "Error:" prefix becomes
@@ -744,7 +745,8 @@ namespace SpeedDialDir
 					}								
 				}
 			}
-			return (ret&&(it==3||it==4));
+			// Three dots, plus one ':' before a port when there is one.
+			return (ret&&(port ? it==4 : it==3));
 			}catch{
 				return false;
 			}

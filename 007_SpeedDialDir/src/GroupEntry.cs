@@ -84,18 +84,17 @@ namespace SpeedDialDir
             if (meetingSpeed != null)
                 headerResult = headerResult + "meetingSpeed" + delim01 + meetingSpeed + delim02;
 
-            // Spaces become %20 so the name survives as one attribute value. Other characters are
-            // not encoded. The field itself is overwritten, so a second call sees the
-            // already-encoded text.
+            // Names are escaped for the XML attribute, then for the form (spaces become %20). The
+            // field itself is overwritten, so a second call sees the already-encoded text.
             if (enName != null)
             {
-                enName = enName.Replace(" ", "%20");
+                enName = Uri.EscapeDataString(System.Security.SecurityElement.Escape(enName));
                 headerResult = headerResult + "englishName" + delim01 + enName + delim02;
             }
 
             if (displayName != null)
             {
-                displayName = displayName.Replace(" ", "%20");
+                displayName = Uri.EscapeDataString(System.Security.SecurityElement.Escape(displayName));
                 headerResult = headerResult + "displayName" + delim01 + displayName + delim02;
             }
 
@@ -103,7 +102,7 @@ namespace SpeedDialDir
             // after the last attribute ("/&gt;&lt;).
             if (meetingName != null)
             {
-                meetingName = meetingName.Replace(" ", "%20");
+                meetingName = Uri.EscapeDataString(System.Security.SecurityElement.Escape(meetingName));
                 headerResult = headerResult + "meetingName" + delim01 + meetingName + delim03 + delim04;
             }
             else
@@ -120,7 +119,7 @@ namespace SpeedDialDir
 
                     if (ginfo.siteId != null)
                     {
-                        string siteId = ginfo.siteId.Replace(" ", "%20");
+                        string siteId = Uri.EscapeDataString(System.Security.SecurityElement.Escape(ginfo.siteId));
                         headerResult = headerResult + "siteId" + delim01 + siteId + delim02;
                     }
                     else
@@ -130,7 +129,7 @@ namespace SpeedDialDir
 
                     if (ginfo.siteName != null)
                     {
-                        string siteName = ginfo.siteName.Replace(" ", "%20");
+                        string siteName = Uri.EscapeDataString(System.Security.SecurityElement.Escape(ginfo.siteName));
                         headerResult = headerResult + "siteName" + delim01 + siteName + delim02;
                     }
                     else

@@ -361,11 +361,10 @@ namespace SpeedDialDir
             {
                 if (xmlString != null)
                 {
-                    // StreamWriter replaces any existing file and writes UTF-8, and the writer is
-                    // not closed if Write throws.
-                    StreamWriter sw = new StreamWriter(fileName);
-                    sw.Write(xmlString);
-                    sw.Close();
+                    // StreamWriter replaces any existing file and writes UTF-8; the writer is closed
+                    // whether or not Write throws.
+                    using (StreamWriter sw = new StreamWriter(fileName))
+                        sw.Write(xmlString);
                     t = true;
                 }
 

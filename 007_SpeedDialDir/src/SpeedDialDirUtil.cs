@@ -74,9 +74,8 @@ namespace SpeedDialDir
 					}
 				}
 
-				// Three dots (IPv4) or four colons count as the right number of separators; any
-				// other count fails.
-				return (bInRange && (count==3||count==4));
+				// Three dots, plus one ':' before a port when there is one; any other count fails.
+				return (bInRange && (bIpv6 ? count==4 : count==3));
 			}
 			catch
 			{

@@ -111,10 +111,12 @@ namespace SpeedDialDir
                                                 // character.
                                                 speedDial = Convert.ToInt32(line.Substring(9, line.Length - 10));
                                                 sys_config.SpeedDialInfo.SpeedDials[speedDial].SpeedDialIndex = line.Substring(9, line.Length - 10);
+                                                // Until the next AudioSD header, names belong to this speed dial.
+                                                audioSd = 0;
                                             }
                                             else
                                                 if (line.StartsWith("Name="))
-                                                    if (sys_config.SpeedDialInfo.SpeedDials[speedDial].Name == null)
+                                                    if (audioSd == 0 && sys_config.SpeedDialInfo.SpeedDials[speedDial].Name == null)
                                                         sys_config.SpeedDialInfo.SpeedDials[speedDial].Name = line.Substring(5, line.Length - 5);
                                                     else
                                                         sys_config.AudioSpeedDialInfo.name[audioSd] = line.Substring(5, line.Length - 5);

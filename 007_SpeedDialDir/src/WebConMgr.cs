@@ -174,8 +174,9 @@ namespace SpeedDialDir
                 errorHtm +
                 end + "\r\n";
 
-            // Convert to byte array before putting into the request
-            byte[] byteArray = Encoding.ASCII.GetBytes(postData);
+            // Convert to byte array before putting into the request; UTF-8 keeps names that are not
+            // ASCII.
+            byte[] byteArray = Encoding.UTF8.GetBytes(postData);
             Stream writer = null;
             try
             {
@@ -244,9 +245,10 @@ namespace SpeedDialDir
             }
 
 
+            FileStream aFile = null;
             try
             {
-                FileStream aFile = new FileStream(_filepath, FileMode.Open);
+                aFile = new FileStream(_filepath, FileMode.Open);
                 StreamReader sr = new StreamReader(aFile);
                 if (aFile.Length > ch0.Length)
                     Array.Resize(ref ch0, (int)aFile.Length);
@@ -256,10 +258,16 @@ namespace SpeedDialDir
                 long Total = aFile.Length;
                 for (j = 0; j < aFile.Length; j++)
                 {
-                    ch0[j] = (char)(sr.Read());
+                    // A file of multi-byte characters has fewer characters than bytes: the text
+                    // ends where the reader does.
+                    int c = sr.Read();
+                    if (c < 0)
+                    {
+                        Total = j;
+                        break;
+                    }
+                    ch0[j] = (char)c;
                 }
-
-                aFile.Close();
 
                 // The result is one element longer than the file so a terminating '\0' can follow;
                 // for example, a 12-byte file gives 13 chars.
@@ -277,6 +285,11 @@ namespace SpeedDialDir
             {
                 Console.Write("Exception found: " + e.Message);
                 return null;
+            }
+            finally
+            {
+                if (aFile != null)
+                    aFile.Close();
             }
         }
 
@@ -383,15 +396,18 @@ namespace SpeedDialDir
 
         /// <summary>
         /// Builds one selectedsite value listing every entry, separated by "%7C" ('|'), with no
-        /// separator after the last one. Spaces in sitenames are replaced in place, so the caller's
+        /// separator after the last one. The names are form-encoded in place, so the caller's
         /// array is modified, and sitefiles must be at least as long as sitenames.
         /// </summary>
         public string EncodeBulkloadCommand(string[] sitenames, string[] sitefiles)
         {
             int i;
+            string[] files = new string[sitenames.Length];
             for (i = 0; i < sitenames.Length; i++)
             {
-                sitenames[i] = sitenames[i].Replace(" ", "+");
+                // Form-encoded: spaces as '+', and '&', '%' and the like escaped; the files too.
+                sitenames[i] = Uri.EscapeDataString(sitenames[i]).Replace("%20", "+");
+                files[i] = Uri.EscapeDataString(sitefiles[i]);
             }
 
             string postData = "selectedsite=";
@@ -404,12 +420,12 @@ namespace SpeedDialDir
                     // file id in different field positions.
                     if (sitefiles[i].Contains(".abk") == true)
                     {
-                        postData = postData + sitenames[i] + "%2F%7E%3ECONTACTS%2F%7E%3Enull%2F%7E%3E%2F%7E%3E" + sitefiles[i] + "%2F%7E%3E%2F%7E%3E" + sitenames[i] + "%2F%7E%3E%2F%7E%3E";
+                        postData = postData + sitenames[i] + "%2F%7E%3ECONTACTS%2F%7E%3Enull%2F%7E%3E%2F%7E%3E" + files[i] + "%2F%7E%3E%2F%7E%3E" + sitenames[i] + "%2F%7E%3E%2F%7E%3E";
                     }
                     else
                     {
                         // The fields are joined with "/~>" encoded as "%2F%7E%3E".
-                        postData = postData + sitenames[i] + "%2F%7E%3ELDAP%2F%7E%3Enull%2F%7E%3E%2F%7E%3E%2F%7E%3E" + sitefiles[i] + "%2F%7E%3E" + sitenames[i] + "%2F%7E%3E%2F%7E%3Eou%3Ddevices%2Cou%3Dreadimanager";
+                        postData = postData + sitenames[i] + "%2F%7E%3ELDAP%2F%7E%3Enull%2F%7E%3E%2F%7E%3E%2F%7E%3E" + files[i] + "%2F%7E%3E" + sitenames[i] + "%2F%7E%3E%2F%7E%3Eou%3Ddevices%2Cou%3Dreadimanager";
                     }
 
                 }
@@ -417,11 +433,11 @@ namespace SpeedDialDir
                 {
                     if (sitefiles[i].Contains(".abk") == true)
                     {
-                        postData = postData + sitenames[i] + "%2F%7E%3ECONTACTS%2F%7E%3Enull%2F%7E%3E%2F%7E%3E" + sitefiles[i] + "%2F%7E%3E%2F%7E%3E" + sitenames[i] + "%2F%7E%3E%2F%7E%3E%7C";
+                        postData = postData + sitenames[i] + "%2F%7E%3ECONTACTS%2F%7E%3Enull%2F%7E%3E%2F%7E%3E" + files[i] + "%2F%7E%3E%2F%7E%3E" + sitenames[i] + "%2F%7E%3E%2F%7E%3E%7C";
                     }
                     else
                     {
-                        postData = postData + sitenames[i] + "%2F%7E%3ELDAP%2F%7E%3Enull%2F%7E%3E%2F%7E%3E%2F%7E%3E" + sitefiles[i] + "%2F%7E%3E" + sitenames[i] + "%2F%7E%3E%2F%7E%3Eou%3Ddevices%2Cou%3Dreadimanager%7C";
+                        postData = postData + sitenames[i] + "%2F%7E%3ELDAP%2F%7E%3Enull%2F%7E%3E%2F%7E%3E%2F%7E%3E" + files[i] + "%2F%7E%3E" + sitenames[i] + "%2F%7E%3E%2F%7E%3Eou%3Ddevices%2Cou%3Dreadimanager%7C";
                     }
                 }
             }
@@ -438,17 +454,17 @@ namespace SpeedDialDir
         /// </summary>
         public string EncodeUpdateCommand(string sitename, string sitefile)
         {
-            string newSiteName = sitename.Replace(" ", "+");
-            string postData = "selectedsite=" + newSiteName + "%2F%7E%3ECONTACTS%2F%7E%3Enull%2F%7E%3E%2F%7E%3E" + sitefile + "%2F%7E%3E%2F%7E%3E" + newSiteName + "%2F%7E%3E%2F%7E%3E&sitesbuttonname=Speed_Dial&errorhtmfile=a_sites.htm%3Fresults%3Dfailed&htmfile=a_sites.htm";
+            string newSiteName = Uri.EscapeDataString(sitename).Replace("%20", "+");
+            string postData = "selectedsite=" + newSiteName + "%2F%7E%3ECONTACTS%2F%7E%3Enull%2F%7E%3E%2F%7E%3E" + Uri.EscapeDataString(sitefile) + "%2F%7E%3E%2F%7E%3E" + newSiteName + "%2F%7E%3E%2F%7E%3E&sitesbuttonname=Speed_Dial&errorhtmfile=a_sites.htm%3Fresults%3Dfailed&htmfile=a_sites.htm";
             return postData;
         }
 
         public string EncodeAddSpeedDialCommand(string sitename, string sitefile)
         {
-            // Here spaces become "%20", whereas the selectedsite forms use '+'; no other
-            // characters are escaped, so quotes or '&' in a name break the XML or the form.
-            string newSiteName = sitename.Replace(" ", "%20");
-            string postData = "command=1&xml=%3Cinfo%20entryId%3D%22" + sitefile +
+            // The name is escaped for the XML attribute, then for the form; spaces become "%20",
+            // whereas the selectedsite forms use '+'.
+            string newSiteName = Uri.EscapeDataString(System.Security.SecurityElement.Escape(sitename));
+            string postData = "command=1&xml=%3Cinfo%20entryId%3D%22" + Uri.EscapeDataString(System.Security.SecurityElement.Escape(sitefile)) +
                 "%22%20entryType%3D%22CONTACTS%22%20subEntryType%3D%22SINGLE%22%20displayName%3D%22" +
                 newSiteName +
                 "%22%20groupName%3D%22CONTACTS%22%20subgroupName%3D%22%22%20serverAddress%3D%22%22%20langId%3D%22%22%20englishName%3D%22" +
