@@ -96,15 +96,17 @@ namespace SetupCustomAction
                         // A failure on one product entry is skipped so the rest are still checked.
                         try
                         {
-                            RegistryKey rkApp = rkSubProductKey.
-                                        OpenSubKey(subFeatureKey + "\\InstallProperties");
-                            Object productName = rkApp.GetValue("DisplayName");
-                            // Products are matched by DisplayName, not by subkey name, so the name
-                            // must equal the one from the Uninstall entry exactly.
-                            if ((productName != null) && productName.ToString().Equals(appName))
+                            using (RegistryKey rkApp = rkSubProductKey.
+                                        OpenSubKey(subFeatureKey + "\\InstallProperties"))
                             {
-                                isAppInstalled = true;
-                                break;
+                                Object productName = rkApp.GetValue("DisplayName");
+                                // Products are matched by DisplayName, not by subkey name, so the
+                                // name must equal the one from the Uninstall entry exactly.
+                                if ((productName != null) && productName.ToString().Equals(appName))
+                                {
+                                    isAppInstalled = true;
+                                    break;
+                                }
                             }
                         }
                         catch (Exception)
