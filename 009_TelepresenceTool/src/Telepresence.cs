@@ -217,8 +217,8 @@ namespace TelepresenceTool
         /// </summary>
         protected virtual void onAbout()
         {
-            FormAboutBase formAbout = new FormAboutBase();
-            formAbout.ShowDialog();
+            using (FormAboutBase formAbout = new FormAboutBase())
+                formAbout.ShowDialog();
         }
         #endregion
     }
