@@ -82,8 +82,8 @@ namespace TelepresenceTool
 
         protected virtual void onAbout()
         {
-            FormAboutBase dlg = new FormAboutBase();
-            dlg.ShowDialog();
+            using (FormAboutBase dlg = new FormAboutBase())
+                dlg.ShowDialog();
         }
     }
 
