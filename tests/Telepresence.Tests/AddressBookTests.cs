@@ -164,6 +164,16 @@ namespace Telepresence.Tests
             Assert.Equal(Path.GetDirectoryName(version), path);
             Assert.False(Directory.Exists(version));
             Assert.True(Directory.Exists(path));
+
+            // A version folder that holds a file stays, and the data folder is still found.
+            string file = Path.Combine(Application.UserAppDataPath, "user.config");
+            File.WriteAllText(file, "");
+            try
+            {
+                Assert.Equal(path, Dratavia.vertical.log.getUserDataPath());
+                Assert.True(File.Exists(file));
+            }
+            finally { Directory.Delete(version, true); }
         }
     }
 }
