@@ -419,7 +419,7 @@ namespace Dratavia.vertical
             }
             catch (Exception)
             {
-                // No banner read yet.
+                // A version part too large to read.
                 return 0;
             }
         }
