@@ -88,13 +88,13 @@ namespace SpeedDialDir
             // field itself is overwritten, so a second call sees the already-encoded text.
             if (enName != null)
             {
-                enName = Uri.EscapeDataString(System.Security.SecurityElement.Escape(enName));
+                enName = WebConMgr.EncodeXmlFormValue(enName);
                 headerResult = headerResult + "englishName" + delim01 + enName + delim02;
             }
 
             if (displayName != null)
             {
-                displayName = Uri.EscapeDataString(System.Security.SecurityElement.Escape(displayName));
+                displayName = WebConMgr.EncodeXmlFormValue(displayName);
                 headerResult = headerResult + "displayName" + delim01 + displayName + delim02;
             }
 
@@ -102,7 +102,7 @@ namespace SpeedDialDir
             // after the last attribute ("/&gt;&lt;).
             if (meetingName != null)
             {
-                meetingName = Uri.EscapeDataString(System.Security.SecurityElement.Escape(meetingName));
+                meetingName = WebConMgr.EncodeXmlFormValue(meetingName);
                 headerResult = headerResult + "meetingName" + delim01 + meetingName + delim03 + delim04;
             }
             else
@@ -119,7 +119,7 @@ namespace SpeedDialDir
 
                     if (ginfo.siteId != null)
                     {
-                        string siteId = Uri.EscapeDataString(System.Security.SecurityElement.Escape(ginfo.siteId));
+                        string siteId = WebConMgr.EncodeXmlFormValue(ginfo.siteId);
                         headerResult = headerResult + "siteId" + delim01 + siteId + delim02;
                     }
                     else
@@ -129,7 +129,7 @@ namespace SpeedDialDir
 
                     if (ginfo.siteName != null)
                     {
-                        string siteName = Uri.EscapeDataString(System.Security.SecurityElement.Escape(ginfo.siteName));
+                        string siteName = WebConMgr.EncodeXmlFormValue(ginfo.siteName);
                         headerResult = headerResult + "siteName" + delim01 + siteName + delim02;
                     }
                     else

@@ -406,7 +406,7 @@ namespace SpeedDialDir
             for (i = 0; i < sitenames.Length; i++)
             {
                 // Form-encoded: spaces as '+', and '&', '%' and the like escaped; the files too.
-                sitenames[i] = Uri.EscapeDataString(sitenames[i]).Replace("%20", "+");
+                sitenames[i] = EncodeFormValue(sitenames[i]);
                 files[i] = Uri.EscapeDataString(sitefiles[i]);
             }
 
@@ -454,7 +454,7 @@ namespace SpeedDialDir
         /// </summary>
         public string EncodeUpdateCommand(string sitename, string sitefile)
         {
-            string newSiteName = Uri.EscapeDataString(sitename).Replace("%20", "+");
+            string newSiteName = EncodeFormValue(sitename);
             string postData = "selectedsite=" + newSiteName + "%2F%7E%3ECONTACTS%2F%7E%3Enull%2F%7E%3E%2F%7E%3E" + Uri.EscapeDataString(sitefile) + "%2F%7E%3E%2F%7E%3E" + newSiteName + "%2F%7E%3E%2F%7E%3E&sitesbuttonname=Speed_Dial&errorhtmfile=a_sites.htm%3Fresults%3Dfailed&htmfile=a_sites.htm";
             return postData;
         }
@@ -463,8 +463,8 @@ namespace SpeedDialDir
         {
             // The name is escaped for the XML attribute, then for the form; spaces become "%20",
             // whereas the selectedsite forms use '+'.
-            string newSiteName = Uri.EscapeDataString(System.Security.SecurityElement.Escape(sitename));
-            string postData = "command=1&xml=%3Cinfo%20entryId%3D%22" + Uri.EscapeDataString(System.Security.SecurityElement.Escape(sitefile)) +
+            string newSiteName = EncodeXmlFormValue(sitename);
+            string postData = "command=1&xml=%3Cinfo%20entryId%3D%22" + EncodeXmlFormValue(sitefile) +
                 "%22%20entryType%3D%22CONTACTS%22%20subEntryType%3D%22SINGLE%22%20displayName%3D%22" +
                 newSiteName +
                 "%22%20groupName%3D%22CONTACTS%22%20subgroupName%3D%22%22%20serverAddress%3D%22%22%20langId%3D%22%22%20englishName%3D%22" +
@@ -472,6 +472,21 @@ namespace SpeedDialDir
             // The whole form body, name included, is written to the trace output.
             System.Diagnostics.Trace.WriteLine("DEBUG: update command is :" + postData);
             return postData;
+        }
+
+        /// <summary>A form value: spaces as '+', and '&amp;', '%' and the like escaped.</summary>
+        public static string EncodeFormValue(string value)
+        {
+            return Uri.EscapeDataString(value).Replace("%20", "+");
+        }
+
+        /// <summary>
+        /// A value of an XML attribute sent in a form: escaped for XML, then for the form (spaces
+        /// become "%20").
+        /// </summary>
+        public static string EncodeXmlFormValue(string value)
+        {
+            return Uri.EscapeDataString(System.Security.SecurityElement.Escape(value));
         }
 
         private static string updateSpeedDialCGI = "a_updateselectedsites.cgi";

@@ -26,6 +26,13 @@ namespace Dratavia.vertical
           this.api = api;
         }
 
+        protected static string StripLineBreaks(string value)
+        {
+            // Only CR and LF are removed, because these would split one command into two. Null
+            // passes through as null.
+            return value == null ? null : value.Replace("\r", "").Replace("\n", "");
+        }
+
 
 
     static public String ExtractBaseName(String name) {

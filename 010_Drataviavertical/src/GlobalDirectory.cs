@@ -614,12 +614,5 @@ namespace Dratavia.vertical
             }
             return isPresent;
         }
-
-        private static string StripLineBreaks(string value)
-        {
-            // Only CR and LF are removed, because these would split one command into two. Null
-            // passes through as null.
-            return value == null ? null : value.Replace("\r", "").Replace("\n", "");
-        }
     }
 }

@@ -56,7 +56,7 @@ namespace Dratavia.vertical
                 ClearEntries();
                 // The search text is quoted and its line breaks removed, so it reaches the system
                 // as one argument and cannot end the command.
-                api.SendAPICommand("addrbook names search \"" + strToSearch.Replace("\r", "").Replace("\n", "") + "\" all");
+                api.SendAPICommand("addrbook names search \"" + StripLineBreaks(strToSearch) + "\" all");
             }
         }
 
