@@ -23,9 +23,12 @@ namespace Telepresence.Tests
             api.setPassword(password);
             api.allowAutoReconnect(false);
             string failed = null;
+            bool up = false;
             api.OnConnectFailed += (s, e) => failed = e.EventString;
+            // The startup commands (notify callstatus...) are sent just before OnConnected.
+            api.OnConnected += (s, e) => up = true;
             api.connect();
-            Util.WaitFor(() => api.isConnected || failed != null);
+            Util.WaitFor(() => up || failed != null);
             return api;
         }
 
